@@ -62,6 +62,7 @@ namespace Seldarel.Ralmeza
         unsafe public CFindLonDevice()
         {
             m_pFindLonDevs = GSLonInterfaceExWrapper.NewFindLonDevices();
+            AddFoundDevices();
         }
         #region IDisposable Members
 

@@ -22,7 +22,8 @@ namespace Seldarel.Ralmeza
         UnsupportedNPDU,
         AuthChallenge,
         AuthReply,
-        NetworkAdmin
+        NetworkAdmin,
+        Response
     }
 
     public enum AddressFormatEnum

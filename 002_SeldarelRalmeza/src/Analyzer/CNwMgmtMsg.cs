@@ -1,0 +1,158 @@
+using System;
+using Seldarel.Ralmeza.NeuronStructs;
+
+namespace Seldarel.Ralmeza.Analyzer
+{
+    /// <summary>
+    /// The network management or diagnostic message a packet carries: its command, whether it is a
+    /// response and a successful one, and its payload decoded as a NeuronStructs object.
+    /// </summary>
+    public class CNwMgmtMsg
+    {
+        const byte ROUTER_FAR_SIDE_ESCAPE = 0x7E;
+
+        bool m_bFarSide;
+        bool m_bResponse;
+        bool m_bSuccess;
+        byte m_code;
+        object m_details;
+
+        public unsafe CNwMgmtMsg(CLnaPacket packet)
+        {
+            byte[] apdu = packet.DataBuffer;
+            int start = 0;
+            // Behind the far side escape comes the message for the far side of a router.
+            m_bFarSide = apdu.Length > 1 && apdu[0] == ROUTER_FAR_SIDE_ESCAPE;
+            if (m_bFarSide)
+                start = 1;
+            m_bResponse = packet.PDUMsgType == PDUMsgTypeEnum.Response;
+            if (apdu.Length <= start)
+                return;
+            byte[] message = new byte[apdu.Length - start];
+            Array.Copy(apdu, start, message, 0, message.Length);
+            byte[] payload = new byte[message.Length - 1];
+            Array.Copy(message, 1, payload, 0, payload.Length);
+
+            m_code = message[0];
+            if (m_bResponse)
+            {
+                // A response code is mapped back to the request it answers.
+                CDecodeMwMgmtMsg decode = new CDecodeMwMgmtMsg { m_nCode = m_code };
+                decode.m_Msg.m_nLength = message.Length;
+                Module1.MapMgmtMsgCode(&decode);
+                m_code = Module1.IsMgmtMsgValid(&decode) ? Module1.GetMgmtMsgCode(&decode) : (byte)0;
+                m_bSuccess = Module1.IsMgmtMsgExtended(&decode);
+            }
+            m_details = NewDetails(payload);
+        }
+
+        /// <summary>
+        /// True when the message went through the router far side escape.
+        /// </summary>
+        public bool IsOnFarSide
+        {
+            get { return m_bFarSide; }
+        }
+
+        public bool IsResponse
+        {
+            get { return m_bResponse; }
+        }
+
+        public bool IsSuccessResponse
+        {
+            get { return m_bResponse && m_bSuccess; }
+        }
+
+        /// <summary>
+        /// Name of the command, of the request a response answers; empty for an unknown code.
+        /// </summary>
+        public string MsgCodeName
+        {
+            get
+            {
+                switch (m_code)
+                {
+                    case 0x51: return "Query status";
+                    case 0x52: return "Proxy";
+                    case 0x53: return "Clear status";
+                    case 0x54: return "Query transceiver status";
+                    case 0x61: return "Query ID";
+                    case 0x62: return "Respond to query";
+                    case 0x63: return "Update domain";
+                    case 0x64: return "Leave domain";
+                    case 0x65: return "Update key";
+                    case 0x66: return "Update address";
+                    case 0x67: return "Query address";
+                    case 0x68: return "Query NV config";
+                    case 0x69: return "Update group address";
+                    case 0x6A: return "Query domain";
+                    case 0x6B: return "Update NV config";
+                    case 0x6C: return "Set node mode";
+                    case 0x6D: return "Read memory";
+                    case 0x6E: return "Write memory";
+                    case 0x6F: return "Checksum recalculate";
+                    case 0x70: return "Wink";
+                    case 0x71: return "Memory refresh";
+                    case 0x72: return "Query SNVT";
+                    case 0x73: return "NV fetch";
+                    case 0x7D: return "Device escape";
+                    case 0x7E: return "Router escape";
+                    case 0x7F: return "Service pin";
+                    default: return "";
+                }
+            }
+        }
+
+        /// <summary>
+        /// The payload as a NeuronStructs object, or null when the message has none to show.
+        /// </summary>
+        public object Details
+        {
+            get { return m_details; }
+        }
+
+        unsafe object NewDetails(byte[] payload)
+        {
+            if (m_bResponse && !m_bSuccess)
+                return null;
+            if (m_code == 0x61 && !m_bResponse)
+            {
+                CQueryIDRequest queryId = new CQueryIDRequest();
+                queryId.m_query_id_request = GSLonInterfaceExWrapper.New(new NM_query_id_request { m_code = m_code, m_selector = payload.Length > 0 ? payload[0] : (byte)0 });
+                return queryId;
+            }
+            // Each struct reads a fixed number of payload bytes; missing ones read as zero.
+            CValueBin* buf = GSLonInterfaceExWrapper.NewValueBin(payload, 15);
+            buf->m_nLength = payload.Length;
+            try
+            {
+                if (m_bResponse)
+                {
+                    switch (m_code)
+                    {
+                        case 0x51: return new CNodeStatus(buf);
+                        case 0x67: return new CAddressTableEntry(buf);
+                        case 0x70: return new CWinkResponse(buf);
+                        default: return null;
+                    }
+                }
+                switch (m_code)
+                {
+                    case 0x65: return new CUpdateKeyRequest(buf);
+                    case 0x6C: return new CSetNodeModeRequest(buf);
+                    case 0x6D: return new CReadMemoryRequest(buf);
+                    case 0x70: return new CWinkRequest(buf);
+                    case 0x71: return new CMemoryRefreshRequest(buf);
+                    case 0x72: return new CQuerySNVTRequest(buf);
+                    case 0x7F: return new CServicePinMsg(buf);
+                    default: return null;
+                }
+            }
+            finally
+            {
+                GSLonInterfaceExWrapper.Delete(buf);
+            }
+        }
+    }
+}
