@@ -19,13 +19,15 @@ namespace Seldarel.Ralmeza.Analyzer
         unsafe protected CLnaPacket(SerializationInfo info, StreamingContext context) : this()
         {
             byte[] frame = (byte[])info.GetValue("Frame", typeof(byte[]));
-            Attach(GSLonInterfaceExWrapper.NewPacket(info.GetInt32("Index"), info.GetDateTime("Time"), frame, info.GetBoolean("CRC_Error")));
+            DateTime time = DateTime.FromBinary(info.GetInt64("Time"));
+            Attach(GSLonInterfaceExWrapper.NewPacket(info.GetInt32("Index"), time, frame, info.GetBoolean("CRC_Error")));
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue("Index", Index);
-            info.AddValue("Time", Time);
+            // As ticks: Mono's SOAP reader cannot read a DateTime back from an ISerializable object.
+            info.AddValue("Time", Time.ToBinary());
             info.AddValue("Frame", MessageBuffer);
             info.AddValue("CRC_Error", CRC_Error);
         }
