@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Soap;
@@ -9,6 +10,7 @@ using System.Text;
 using System.Windows.Forms;
 using AnalyzerTest.Properties;
 using CrystalDecisions.CrystalReports.Engine;
+using Seldarel.Ralmeza;
 using Seldarel.Ralmeza.Analyzer;
 
 namespace AnalyzerTest
@@ -71,19 +73,19 @@ namespace AnalyzerTest
                 string retVal = "";
                 switch( m_packet.AddressFormat)
                 {
-                    case AddressFormatEnum.eBroadcastFormat:
+                    case AddressFormatEnum.BROADCAST:
                         retVal = string.Format("Broadcast: {0}", m_packet.DestinationSubnet);
                         break;
 
-                    case AddressFormatEnum.eGroupFormat:
+                    case AddressFormatEnum.GROUP:
                         retVal = string.Format("Group: {0}", m_packet.DestinationGroup);
                         break;
 
-                    case AddressFormatEnum.eNeuronIDFormat:
+                    case AddressFormatEnum.NEURON_ID:
                         retVal = string.Format("Neuron ID: {0}", m_packet.DestinationNeuronID);
                         break;
 
-                    case AddressFormatEnum.eSubnetNodeFormat:
+                    case AddressFormatEnum.SUBNET_NODE:
                         retVal = string.Format("{0}/{1}", m_packet.DestinationSubnet, m_packet.DestinationNode);
                         break;
                 } 
@@ -144,7 +146,7 @@ namespace AnalyzerTest
         {
             get 
             {
-                return (m_packet.PDUFormat == PDUFormatEnum.eAckedFormat && m_packet.PDUMsgType == PDUMsgTypeEnum.eResponse);
+                return (m_packet.PDUFormat == PDUFormatEnum.ACKD_FORMAT && m_packet.PDUMsgType == PDUMsgTypeEnum.Response);
             }
             set { }
         }
@@ -257,6 +259,182 @@ namespace AnalyzerTest
             ClientSize = form.ClientSize;
             WindowState = form.WindowState;
             selectedDevice = form.SelectedDeviceName;
+        }
+    }
+
+    /// <summary>
+    /// Main window: captures the packets of the selected device into a grid, saves and opens
+    /// captures, and keeps its placement and device between runs.
+    /// </summary>
+    public partial class Form1 : Form
+    {
+        private readonly CLonAnalyzer m_analyzer = new CLonAnalyzer();
+        private CPackets m_packets = new CPackets();
+
+        public Form1()
+        {
+            InitializeComponent();
+            bindingPackets.DataSource = m_packets;
+        }
+
+        /// <summary>
+        /// Name of the device selected in the list, or null.
+        /// </summary>
+        public string SelectedDeviceName
+        {
+            get
+            {
+                CLonDevice device = comboDevices.SelectedItem as CLonDevice;
+                return device == null ? null : device.Name;
+            }
+        }
+
+        internal static string FormDataPath
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AnalyzerTest", "FormData.xml"); }
+        }
+
+        internal void ShowMessage(string text, TypeOfMessage type)
+        {
+            statusLabel.Text = text;
+            switch (type)
+            {
+                case TypeOfMessage.Success: statusLabel.ForeColor = Color.DarkGreen; break;
+                case TypeOfMessage.Warning: statusLabel.ForeColor = Color.DarkOrange; break;
+                case TypeOfMessage.Error: statusLabel.ForeColor = Color.Red; break;
+            }
+        }
+
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            using (CFindLonDevice devices = new CFindLonDevice())
+            {
+                comboDevices.Items.AddRange(devices.ToArray());
+            }
+            RestoreFormData(FormDataPath);
+            ShowMessage(string.Format("{0} device(s) found.", comboDevices.Items.Count), TypeOfMessage.Success);
+        }
+
+        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            StopCapture();
+            Directory.CreateDirectory(Path.GetDirectoryName(FormDataPath));
+            WriteSoap(FormDataPath, new FormData(this));
+        }
+
+        /// <summary>
+        /// Restores placement and device from a FormData file; a missing or unreadable file leaves
+        /// the defaults.
+        /// </summary>
+        internal void RestoreFormData(string path)
+        {
+            FormData data;
+            try
+            {
+                data = (FormData)ReadSoap(path);
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            StartPosition = FormStartPosition.Manual;
+            Location = data.Location;
+            ClientSize = data.ClientSize;
+            WindowState = data.WindowState;
+            foreach (CLonDevice device in comboDevices.Items)
+            {
+                if (device.Name == data.selectedDevice)
+                    comboDevices.SelectedItem = device;
+            }
+        }
+
+        private void buttonStart_Click(object sender, EventArgs e)
+        {
+            CLonDevice device = comboDevices.SelectedItem as CLonDevice;
+            if (device == null)
+            {
+                ShowMessage("Select a device first.", TypeOfMessage.Warning);
+                return;
+            }
+            GSLDVCODE code = m_analyzer.Open(device);
+            if (code != GSLDVCODE.GSLDV_OK)
+            {
+                ShowMessage(string.Format("Cannot open {0}: {1}", device.Name, code), TypeOfMessage.Error);
+                return;
+            }
+            timerCapture.Start();
+            buttonStart.Enabled = false;
+            buttonStop.Enabled = true;
+            comboDevices.Enabled = false;
+            ShowMessage(string.Format("Capturing on {0}.", device.Name), TypeOfMessage.Success);
+        }
+
+        private void buttonStop_Click(object sender, EventArgs e)
+        {
+            StopCapture();
+            ShowMessage(string.Format("Stopped, {0} packet(s).", m_packets.Count), TypeOfMessage.Success);
+        }
+
+        private void StopCapture()
+        {
+            timerCapture.Stop();
+            m_analyzer.Close();
+            buttonStart.Enabled = true;
+            buttonStop.Enabled = false;
+            comboDevices.Enabled = true;
+        }
+
+        /// <summary>
+        /// Adds a row for each packet the analyzer hands out.
+        /// </summary>
+        private void timerCapture_Tick(object sender, EventArgs e)
+        {
+            CLnaPacket packet;
+            while ((packet = m_analyzer.ReadPacket()) != null)
+            {
+                bindingPackets.Add(new LnaPacketEasy(packet));
+            }
+        }
+
+        private void buttonSave_Click(object sender, EventArgs e)
+        {
+            if (saveFileDialog.ShowDialog(this) != DialogResult.OK)
+                return;
+            WriteSoap(saveFileDialog.FileName, m_packets);
+            ShowMessage(string.Format("{0} packet(s) saved to {1}.", m_packets.Count, saveFileDialog.FileName), TypeOfMessage.Success);
+        }
+
+        private void buttonOpen_Click(object sender, EventArgs e)
+        {
+            if (openFileDialog.ShowDialog(this) != DialogResult.OK)
+                return;
+            try
+            {
+                m_packets = (CPackets)ReadSoap(openFileDialog.FileName);
+            }
+            catch (Exception ex)
+            {
+                ShowMessage(string.Format("Cannot open {0}: {1}", openFileDialog.FileName, ex.Message), TypeOfMessage.Error);
+                return;
+            }
+            bindingPackets.DataSource = m_packets;
+            ShowMessage(string.Format("{0} packet(s) read from {1}.", m_packets.Count, openFileDialog.FileName), TypeOfMessage.Success);
+        }
+
+        internal static void WriteSoap(string path, object graph)
+        {
+            using (FileStream stream = File.Create(path))
+            {
+                new SoapFormatter().Serialize(stream, graph);
+            }
+        }
+
+        internal static object ReadSoap(string path)
+        {
+            using (FileStream stream = File.OpenRead(path))
+            {
+                return new SoapFormatter().Deserialize(stream);
+            }
         }
     }
 
