@@ -274,33 +274,32 @@ namespace Seldarel.Ralmeza
         /// <summary>The destination subnet; 0 for a group address.</summary>
         internal static byte DestinationSubnet(CGSLonPacket* p)
         {
-            NPDU_ADDR_FMT format = Parse(p).Format;
-            return TooShort(p) || format == NPDU_ADDR_FMT.GROUP ? (byte)0 : p->m_pData[4];
+            Layout layout = Parse(p);
+            return layout.Pdu < 0 || layout.Format == NPDU_ADDR_FMT.GROUP ? (byte)0 : p->m_pData[4];
         }
 
         internal static byte DestinationNode(CGSLonPacket* p)
         {
-            NPDU_ADDR_FMT format = Parse(p).Format;
-            bool hasNode = format == NPDU_ADDR_FMT.SUBNET_NODE || format == NPDU_ADDR_FMT.GROUP_MEMBERS;
-            return TooShort(p) || !hasNode ? (byte)0 : (byte)(p->m_pData[5] & 0x7F);
+            Layout layout = Parse(p);
+            bool hasNode = layout.Format == NPDU_ADDR_FMT.SUBNET_NODE || layout.Format == NPDU_ADDR_FMT.GROUP_MEMBERS;
+            return layout.Pdu < 0 || !hasNode ? (byte)0 : (byte)(p->m_pData[5] & 0x7F);
         }
 
         internal static byte DestinationGroup(CGSLonPacket* p)
         {
-            if (TooShort(p))
-                return 0;
-            switch (Parse(p).Format)
-            {
-                case NPDU_ADDR_FMT.GROUP: return p->m_pData[4];
-                case NPDU_ADDR_FMT.GROUP_MEMBERS: return p->m_pData[6];
-                default: return 0;
-            }
+            Layout layout = Parse(p);
+            if (layout.Pdu >= 0 && layout.Format == NPDU_ADDR_FMT.GROUP)
+                return p->m_pData[4];
+            if (layout.Pdu >= 0 && layout.Format == NPDU_ADDR_FMT.GROUP_MEMBERS)
+                return p->m_pData[6];
+            return 0;
         }
 
         /// <summary>The destination Neuron ID as 12 hex digits; empty for other formats.</summary>
         internal static string DestinationNeuronID(CGSLonPacket* p)
         {
-            if (TooShort(p) || Parse(p).Format != NPDU_ADDR_FMT.NEURON_ID)
+            Layout layout = Parse(p);
+            if (layout.Pdu < 0 || layout.Format != NPDU_ADDR_FMT.NEURON_ID)
                 return "";
             return ToHex(p->m_pData + 5, 6);
         }

@@ -57,8 +57,8 @@ class Program
 
         CNwMgmtMsg message = new CNwMgmtMsg(packet);
         if (message.MsgCodeName.Length > 0)
-            Console.WriteLine("  {0}{1}{2}: {3}", message.IsOnFarSide ? "far side " : "", message.MsgCodeName,
+            Console.WriteLine("  {0}{1}{2}{3}", message.IsOnFarSide ? "far side " : "", message.MsgCodeName,
                 message.IsResponse ? (message.IsSuccessResponse ? " response OK" : " response failed") : "",
-                message.Details);
+                message.Details == null ? "" : ": " + message.Details);
     }
 }
