@@ -110,9 +110,9 @@ namespace Seldarel.Ralmeza
             find.m_pDevices = (CFindLonDevices.CLonDeviceDef*)Marshal.AllocHGlobal(ports.Length * sizeof(CFindLonDevices.CLonDeviceDef));
             for (int i = 0; i < ports.Length; i++)
             {
-                IntPtr name = Marshal.StringToHGlobalUni(System.IO.Path.GetFileNameWithoutExtension(ports[i]));
-                find.m_pDevices[i].m_pName = (char*)name;
-                find.m_pDevices[i].m_pChannel = (char*)Marshal.StringToHGlobalUni(new string((char*)name));
+                string name = System.IO.Path.GetFileNameWithoutExtension(ports[i]);
+                find.m_pDevices[i].m_pName = (char*)Marshal.StringToHGlobalUni(name);
+                find.m_pDevices[i].m_pChannel = (char*)Marshal.StringToHGlobalUni(name);
                 find.m_pDevices[i].m_pPort = (char*)Marshal.StringToHGlobalUni(ports[i]);
             }
             return New(find);
