@@ -243,6 +243,24 @@ namespace SeldarelRalmeza.Tests
         }
 
         [Fact]
+        public void RouterRequestsAndStatus()
+        {
+            var packets = Channel.Capture("00 19 01 81 01 82 2A 01 75 C2", "00 19 01 81 01 82 2A 02 76 80 01 02 03 04 05 06 07 08",
+                "00 19 01 81 01 82 2A 03 79 41 05", "00 19 01 81 01 82 2A 04 7A 00 03", "00 19 01 81 01 82 2A 05 7B A0",
+                "00 19 01 82 01 81 2A 25 3C 01 00");
+            CNwMgmtMsg[] messages = packets.Select(p => new CNwMgmtMsg(p)).ToArray();
+            Assert.Equal(new[] { "Group or subnet table clear", "Group or subnet table download", "Group no forward", "Subnet no forward", "Group or subnet table report", "Router status" },
+                messages.Select(m => m.MsgCodeName));
+            Assert.Equal("IndexTimes_8: 2, DomainIndex: 1, GroupOrSubnet: Group", messages[0].Details.ToString());
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, Assert.IsType<CRtrTableDownloadRequest>(messages[1].Details).Table);
+            Assert.Equal("Group: 5, DomainIndex: 1, RamOrEeprom: RAM", messages[2].Details.ToString());
+            Assert.Equal("Subnet: 3, DomainIndex: 0, RamOrEeprom: EEPROM", messages[3].Details.ToString());
+            Assert.Equal("IndexTimes_8: 0, DomainIndex: 0, GroupOrSubnet: Group, RamOrEeprom: RAM", messages[4].Details.ToString());
+            Assert.True(messages[5].IsSuccessResponse);
+            Assert.Equal("Algorithm: Learning_rtr, Mode: Normal", messages[5].Details.ToString());
+        }
+
+        [Fact]
         public void FarSideServicePinAndUnknownCodes()
         {
             var packets = Channel.Capture("00 19 01 85 01 82 2A 06 7E 6D 00 00 10 04",

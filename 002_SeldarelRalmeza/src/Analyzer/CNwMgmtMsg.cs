@@ -96,6 +96,15 @@ namespace Seldarel.Ralmeza.Analyzer
                     case 0x71: return "Memory refresh";
                     case 0x72: return "Query SNVT";
                     case 0x73: return "NV fetch";
+                    case 0x74: return "Set router mode";
+                    case 0x75: return "Group or subnet table clear";
+                    case 0x76: return "Group or subnet table download";
+                    case 0x77: return "Group forward";
+                    case 0x78: return "Subnet forward";
+                    case 0x79: return "Group no forward";
+                    case 0x7A: return "Subnet no forward";
+                    case 0x7B: return "Group or subnet table report";
+                    case 0x7C: return "Router status";
                     case 0x7D: return "Device escape";
                     case 0x7E: return "Router escape";
                     case 0x7F: return "Service pin";
@@ -134,6 +143,7 @@ namespace Seldarel.Ralmeza.Analyzer
                         case 0x51: return new CNodeStatus(buf);
                         case 0x67: return new CAddressTableEntry(buf);
                         case 0x70: return new CWinkResponse(buf);
+                        case 0x7C: return new CRouterStatusResponse(buf);
                         default: return null;
                     }
                 }
@@ -145,6 +155,13 @@ namespace Seldarel.Ralmeza.Analyzer
                     case 0x70: return new CWinkRequest(buf);
                     case 0x71: return new CMemoryRefreshRequest(buf);
                     case 0x72: return new CQuerySNVTRequest(buf);
+                    case 0x75: return new CRtrTableClearRequest(buf);
+                    case 0x76: return new CRtrTableDownloadRequest(buf);
+                    case 0x77:
+                    case 0x79: return new CRtrGroupFwdRequest(buf);
+                    case 0x78:
+                    case 0x7A: return new CRtrSubnetFwdRequest(buf);
+                    case 0x7B: return new CRtrTableReportRequest(buf);
                     case 0x7F: return new CServicePinMsg(buf);
                     default: return null;
                 }
