@@ -28,17 +28,15 @@ namespace Seldarel.Ralmeza.Analyzer
             m_bResponse = packet.PDUMsgType == PDUMsgTypeEnum.Response;
             if (apdu.Length <= start)
                 return;
-            byte[] message = new byte[apdu.Length - start];
-            Array.Copy(apdu, start, message, 0, message.Length);
-            byte[] payload = new byte[message.Length - 1];
-            Array.Copy(message, 1, payload, 0, payload.Length);
-
-            m_code = message[0];
+            // The code, then the payload.
+            m_code = apdu[start];
+            byte[] payload = new byte[apdu.Length - start - 1];
+            Array.Copy(apdu, start + 1, payload, 0, payload.Length);
             if (m_bResponse)
             {
                 // A response code is mapped back to the request it answers.
                 CDecodeMwMgmtMsg decode = new CDecodeMwMgmtMsg { m_nCode = m_code };
-                decode.m_Msg.m_nLength = message.Length;
+                decode.m_Msg.m_nLength = apdu.Length - start;
                 Module1.MapMgmtMsgCode(&decode);
                 m_code = Module1.IsMgmtMsgValid(&decode) ? Module1.GetMgmtMsgCode(&decode) : (byte)0;
                 m_bSuccess = Module1.IsMgmtMsgExtended(&decode);
