@@ -92,6 +92,7 @@ namespace Seldarel.Ralmeza
     /// </summary>
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_pDom);
+      m_pDom = null;
     }
 
     /// <summary>

@@ -146,6 +146,7 @@ namespace Seldarel.Ralmeza
         unsafe private void DisposeCPP()
         {
             GSLonInterfaceExWrapper.Delete(m_pNeuronBase);
+            m_pNeuronBase = null;
         }
 
         public List<CNetworkVariable> NetworkVariables

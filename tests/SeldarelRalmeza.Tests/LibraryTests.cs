@@ -89,6 +89,7 @@ namespace SeldarelRalmeza.Tests
                 Assert.Equal("Unused", converter.ConvertToString(domain));
                 domain.IsUsed = true;
                 Assert.Equal("Domain:, Subnet:1, Node:5", converter.ConvertToString(domain));
+                domain.Dispose();
             }
         }
     }
@@ -113,6 +114,8 @@ namespace SeldarelRalmeza.Tests
             Assert.Equal(10, p.DataLength);
             Assert.False(p.CRC_Error);
             Assert.False(p.TooShort);
+            p.Dispose();
+            p.Dispose();
         }
 
         [Fact]
@@ -240,6 +243,8 @@ namespace SeldarelRalmeza.Tests
             CNodeStatus details = Assert.IsType<CNodeStatus>(status.Details);
             Assert.Equal(1, details.Xmit_errors);
             Assert.Equal(ResetCauseEnum.Power_up, details.Reset_cause);
+            details.Dispose();
+            details.Dispose();
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace Seldarel.Ralmeza.Analyzer
             if (lPDUHeader != null)
             {
                 GSLonInterfaceExWrapper.Delete(lPDUHeader);
+                m_pLPDUHeader = null;
             }
         }
 
@@ -94,6 +95,7 @@ namespace Seldarel.Ralmeza.Analyzer
             if (nPDU != null)
             {
                 GSLonInterfaceExWrapper.Delete(nPDU);
+                m_pNPDU = null;
             }
         }
 
@@ -170,6 +172,7 @@ namespace Seldarel.Ralmeza.Analyzer
                 t_deleteptr = pPacket;
                 GSLonInterfaceExWrapper.Detach(t_deleteptr);
                 GSLonInterfaceExWrapper.Delete(t_deleteptr);
+                m_pPacket = null;
             }
         }
 
@@ -319,6 +322,7 @@ namespace Seldarel.Ralmeza.Analyzer
             if (tSTATUS2 != null)
             {
                 GSLonInterfaceExWrapper.Delete(tSTATUS2);
+                m_pStatus = null;
             }
         }
 

@@ -23,6 +23,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_read_memory_request);
+      m_read_memory_request = null;
     }
 
     #region IDisposable Members
@@ -69,6 +70,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_query_id_request);
+      m_query_id_request = null;
     }
 
     #region IDisposable Members
@@ -113,6 +115,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_service_pin);
+      m_service_pin = null;
     }
 
     #region IDisposable Members
@@ -203,6 +206,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_query_SNVT_request);
+      m_query_SNVT_request = null;
     }
 
     #region IDisposable Members
@@ -297,6 +301,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_request);
+      m_request = null;
     }
 
     #region IDisposable Members
@@ -349,6 +354,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_request);
+      m_request = null;
     }
 
     #region IDisposable Members
@@ -403,6 +409,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_request);
+      m_request = null;
     }
 
     public override unsafe String ToString() {

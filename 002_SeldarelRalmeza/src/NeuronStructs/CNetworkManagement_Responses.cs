@@ -21,6 +21,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_stats_struct);
+      m_stats_struct = null;
     }
 
     #region IDisposable Members
@@ -101,6 +102,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_addr_struct);
+      m_addr_struct = null;
     }
 
     #region IDisposable Members

@@ -21,6 +21,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)status_buf);
+      status_buf = null;
     }
 
     #region IDisposable Members

@@ -14,6 +14,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
     unsafe void CleanUp() {
       Marshal.FreeHGlobal((IntPtr)m_nv_struct);
+      m_nv_struct = null;
     }
 
     #region IDisposable Members

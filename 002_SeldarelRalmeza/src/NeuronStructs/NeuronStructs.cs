@@ -26,12 +26,13 @@ namespace Seldarel.Ralmeza.NeuronStructs
         }
 
         /// <summary>
-        /// Frees the block from AllocHGlobal; a second Dispose would free it again, because the
-        /// pointer is not reset to null.
+        /// Frees the block from AllocHGlobal and clears the pointer, so a second Dispose frees
+        /// nothing.
         /// </summary>
         unsafe private void DisposeCPP()
         {
             Marshal.FreeHGlobal((IntPtr)m_request);
+            m_request = null;
         }
 
         /// <summary>
@@ -128,6 +129,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
         unsafe private void DisposeCPP()
         {
             Marshal.FreeHGlobal((IntPtr)m_request);
+            m_request = null;
         }
 
         /// <summary>
@@ -235,6 +237,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
         unsafe private void DisposeCPP()
         {
             Marshal.FreeHGlobal((IntPtr)m_request);
+            m_request = null;
         }
 
         /// <summary>
@@ -337,6 +340,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
         unsafe private void DisposeCPP()
         {
             Marshal.FreeHGlobal((IntPtr)m_request);
+            m_request = null;
         }
 
         /// <summary>
@@ -420,6 +424,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
         unsafe private void DisposeCPP()
         {
             Marshal.FreeHGlobal((IntPtr)m_request);
+            m_request = null;
         }
 
         /// <summary>
@@ -598,6 +603,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
         unsafe private void DisposeCPP()
         {
             Marshal.FreeHGlobal((IntPtr)m_response);
+            m_response = null;
         }
 
         /// <summary>
@@ -658,6 +664,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
         unsafe private void DisposeCPP()
         {
             Marshal.FreeHGlobal((IntPtr)m_request);
+            m_request = null;
         }
 
         /// <summary>
