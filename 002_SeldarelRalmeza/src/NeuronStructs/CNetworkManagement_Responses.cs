@@ -82,8 +82,8 @@ namespace Seldarel.Ralmeza.NeuronStructs
       get { return ((m_stats_struct->m_collisions & 0xff) << 8) | (m_stats_struct->m_collisions >> 8); }
     }
     public unsafe Int32 Eeprom_locks {
-      // A single byte moved into the high byte. Example: 0x02 reads as 0x0200.
-      get { return m_stats_struct->m_eeprom_locks << 8; }
+      // A single byte, read as stored. Example: 0x02 reads as 2.
+      get { return m_stats_struct->m_eeprom_locks; }
     }
   }
 
