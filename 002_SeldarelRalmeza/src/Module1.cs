@@ -3480,7 +3480,7 @@ internal partial class Module1
 						{
 							// If the larger growth fails, one smaller reallocation is tried before
 							// the whole add is abandoned.
-							IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4 + 8)));
+							IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4 + 16)));
 							end = (delegate*<void>*)((byte*)block.ToPointer() + used);
 							begin = (delegate*<void>*)block.ToPointer();
 							*__pexit_list_size = *__pexit_list_size + 4;
