@@ -13,7 +13,7 @@ namespace Seldarel.Ralmeza
     [return: MarshalAs(UnmanagedType.U1)]
     public override Boolean CanConvertTo(ITypeDescriptorContext context, Type destinationType)
     {
-      if (destinationType == typeof(CDomain)) return true;
+      if (destinationType == typeof(string)) return true;
       return base.CanConvertTo(context, destinationType);
     }
 
