@@ -89,7 +89,7 @@ namespace SeldarelRalmeza.Tests
                 Assert.Equal("Unused", converter.ConvertToString(domain));
                 domain.IsUsed = true;
                 Assert.Equal("Domain:, Subnet:1, Node:5", converter.ConvertToString(domain));
-                domain.Dispose();
+                domain.Dispose(); // and again at the end of the using block
             }
         }
     }
