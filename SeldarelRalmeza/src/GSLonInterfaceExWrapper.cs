@@ -95,7 +95,7 @@ namespace Seldarel.Ralmeza
 
         internal static byte[] ToByteArray(byte* p, int length)
         {
-            return p == null ? new byte[0] : Module1.ToByteArray(p, length);
+            return p == null ? new byte[0] : NativeModule.ToByteArray(p, length);
         }
 
         #endregion

@@ -1,5 +1,5 @@
-// Stand-ins for types that only Module1.cs names: the ATL (Active Template Library) classes of the native half. They exist so that
-// Module1.cs compiles as it was written; nothing in the library uses them and they hold no data.
+// Stand-ins for types that only NativeModule.cs names: the ATL (Active Template Library) classes of the native half. They exist so that
+// NativeModule.cs compiles as it was written; nothing in the library uses them and they hold no data.
 namespace ATL
 {
     public struct CAtlBaseModule { }

@@ -1,5 +1,5 @@
 // Stand-ins for the C++/CLI start-up types (the compiler's implementation details) that only
-// Module1.cs names. They exist so that Module1.cs compiles as it was written; nothing runs them.
+// NativeModule.cs names. They exist so that NativeModule.cs compiles as it was written; nothing runs them.
 using System;
 
 namespace b

@@ -1,5 +1,5 @@
-// Stand-ins for types that only Module1.cs names: the C++ standard library (MSVC STL) types of the native half. They exist so that
-// Module1.cs compiles as it was written; nothing in the library uses them and they hold no data.
+// Stand-ins for types that only NativeModule.cs names: the C++ standard library (MSVC STL) types of the native half. They exist so that
+// NativeModule.cs compiles as it was written; nothing in the library uses them and they hold no data.
 namespace std
 {
     public struct exception { }

@@ -1,6 +1,6 @@
-// Stand-ins for types that only Module1.cs names: Windows SDK types, the native half's own classes that the managed side never calls, and the
+// Stand-ins for types that only NativeModule.cs names: Windows SDK types, the native half's own classes that the managed side never calls, and the
 // decompiler-named STL instantiations (bi, u, ca, ...). They exist so that
-// Module1.cs compiles as it was written; nothing in the library uses them and they hold no data.
+// NativeModule.cs compiles as it was written; nothing in the library uses them and they hold no data.
 public struct HINSTANCE__ { }
 public struct HRSRC__ { }
 public struct HKEY__ { }

@@ -37,9 +37,9 @@ namespace Seldarel.Ralmeza.Analyzer
                 // A response code is mapped back to the request it answers.
                 CDecodeMwMgmtMsg decode = new CDecodeMwMgmtMsg { m_nCode = m_code };
                 decode.m_Msg.m_nLength = apdu.Length - start;
-                Module1.MapMgmtMsgCode(&decode);
-                m_code = Module1.IsMgmtMsgValid(&decode) ? Module1.GetMgmtMsgCode(&decode) : (byte)0;
-                m_bSuccess = Module1.IsMgmtMsgExtended(&decode);
+                NativeModule.MapMgmtMsgCode(&decode);
+                m_code = NativeModule.IsMgmtMsgValid(&decode) ? NativeModule.GetMgmtMsgCode(&decode) : (byte)0;
+                m_bSuccess = NativeModule.IsMgmtMsgExtended(&decode);
             }
             m_details = NewDetails(payload);
         }

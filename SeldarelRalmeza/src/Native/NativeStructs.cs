@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 // The native half's structures, kept as unmanaged structs in the global namespace, where both the
-// managed classes and Module1.cs find them. Offsets are those the managed files and Module1.cs read.
+// managed classes and NativeModule.cs find them. Offsets are those the managed files and NativeModule.cs read.
 
 #region Packet and headers
 

@@ -1,6 +1,6 @@
-// Stand-ins for the helpers and globals that only Module1.cs names: the MSVC runtime, ATL, STL
+// Stand-ins for the helpers and globals that only NativeModule.cs names: the MSVC runtime, ATL, STL
 // and C++/CLI start-up functions that the decompiler named (afu, aeq, ...). They exist so that
-// Module1.cs compiles as it was written; the native half they belong to is not here, so the
+// NativeModule.cs compiles as it was written; the native half they belong to is not here, so the
 // functions throw NotSupportedException, except afu, which raises the HRESULT as ATL does.
 using System;
 using System.Runtime.InteropServices;
@@ -16,7 +16,7 @@ internal enum __enative_startup_state
     __initialized
 }
 
-internal partial class Module1
+internal partial class NativeModule
 {
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static uint __native_vcclrit_reason = uint.MaxValue;

@@ -13,7 +13,7 @@ using std;
 using CLonDeviceDef = CFindLonDevices.CLonDeviceDef;
 using failure = std.ios_base.failure;
 
-internal partial class Module1
+internal partial class NativeModule
 {
 	[FixedAddressValueType]
 	internal static int uninitialized;
