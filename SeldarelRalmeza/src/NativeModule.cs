@@ -7,7 +7,7 @@ using System.Security;
 using System.Security.Permissions;
 using System.Threading;
 using ATL;
-using b;
+using CrtImplementationDetails;
 using Seldarel.Ralmeza.NeuronStructs;
 using std;
 using CLonDeviceDef = CFindLonDevices.CLonDeviceDef;

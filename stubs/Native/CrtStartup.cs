@@ -2,7 +2,7 @@
 // NativeModule.cs names. They exist so that NativeModule.cs compiles as it was written; nothing runs them.
 using System;
 
-namespace b
+namespace CrtImplementationDetails
 {
     public struct LanguageSupport { }
 

@@ -5,7 +5,7 @@
 using System;
 using System.Runtime.InteropServices;
 using ATL;
-using b;
+using CrtImplementationDetails;
 using std;
 using CLonDeviceDef = CFindLonDevices.CLonDeviceDef;
 
