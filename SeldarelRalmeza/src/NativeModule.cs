@@ -130,7 +130,7 @@ internal partial class NativeModule
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bi* FormatHexString(bi* p0, byte* p1, int p2, [MarshalAs(UnmanagedType.U2)] char p3);
+	internal static extern unsafe CString* FormatHexString(CString* p0, byte* p1, int p2, [MarshalAs(UnmanagedType.U2)] char p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
@@ -154,7 +154,7 @@ internal partial class NativeModule
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void DomainSetId(CDomainBase* p0, bp* p1);
+	internal static extern unsafe void DomainSetId(CDomainBase* p0, DomainId* p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
@@ -167,7 +167,7 @@ internal partial class NativeModule
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void DomainGetId(CDomainBase* p0, bp* p1);
+	internal static extern unsafe void DomainGetId(CDomainBase* p0, DomainId* p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
@@ -187,11 +187,11 @@ internal partial class NativeModule
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe CDomainBase* DomainConstruct(CDomainBase* p0, bp* p1, byte p2, byte p3, bp* p4);
+	internal static extern unsafe CDomainBase* DomainConstruct(CDomainBase* p0, DomainId* p1, byte p2, byte p3, DomainId* p4);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe CDomainBase* DomainConstruct(CDomainBase* p0, bp* p1, byte p2, byte p3);
+	internal static extern unsafe CDomainBase* DomainConstruct(CDomainBase* p0, DomainId* p1, byte p2, byte p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
@@ -280,7 +280,7 @@ internal partial class NativeModule
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bi* FormatHexString(bi* p0, byte* p1, int p2);
+	internal static extern unsafe CString* FormatHexString(CString* p0, byte* p1, int p2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
@@ -338,7 +338,7 @@ internal partial class NativeModule
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe br* PacketGetSourceAddress(CGSLonPacket* p0, br* p1);
+	internal static extern unsafe NodeAddress* PacketGetSourceAddress(CGSLonPacket* p0, NodeAddress* p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -457,7 +457,7 @@ internal partial class NativeModule
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bi* TokenizerNext(CGSTokenizer* p0, bi* p1);
+	internal static extern unsafe CString* TokenizerNext(CGSTokenizer* p0, CString* p1);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -527,7 +527,7 @@ internal partial class NativeModule
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bool QueryNodeByAddress(CGSLonInterface709B* p0, br* p1, CNODEWrapper* p2);
+	internal static extern unsafe bool QueryNodeByAddress(CGSLonInterface709B* p0, NodeAddress* p1, CNODEWrapper* p2);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -586,7 +586,7 @@ internal partial class NativeModule
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bi* ValueBinToString(CValueBin* p0, bi* p1, [MarshalAs(UnmanagedType.U2)] char p2);
+	internal static extern unsafe CString* ValueBinToString(CValueBin* p0, CString* p1, [MarshalAs(UnmanagedType.U2)] char p2);
 
 	[DllImport("MSVCP100.dll", CallingConvention = CallingConvention.ThisCall, EntryPoint = "?_Incref@facet@locale@std@@QAEXXZ", ExactSpelling = false, PreserveSig = true, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -857,7 +857,7 @@ internal partial class NativeModule
 	}
 
 	[SpecialName]
-	internal unsafe static bi* CStringConstruct(bi* h, bi* strSrc)
+	internal unsafe static CString* CStringConstruct(CString* h, CString* strSrc)
 	{
 		// Copies share the source buffer through its reference count. The characters start 16
 		// bytes after the header, so the stored pointer is header + 16.
@@ -867,7 +867,7 @@ internal partial class NativeModule
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool CStringNotEquals(bi* str1, char* psz2)
+	internal unsafe static bool CStringNotEquals(CString* str1, char* psz2)
 	{
 		int num;
 		// A null right-hand string raises E_FAIL instead of being compared.
@@ -886,16 +886,16 @@ internal partial class NativeModule
 		return (byte)num != 0;
 	}
 
-	internal unsafe static char* SimpleStringToPointer(bq* h)
+	internal unsafe static char* SimpleStringToPointer(CSimpleString* h)
 	{
 		return (char*)(*(int*)h);
 	}
 
-	internal unsafe static void DestroyTrivial(bp* h)
+	internal unsafe static void DestroyTrivial(DomainId* h)
 	{
 	}
 
-	internal unsafe static void DestroyTrivial(br* h)
+	internal unsafe static void DestroyTrivial(NodeAddress* h)
 	{
 	}
 
@@ -903,7 +903,7 @@ internal partial class NativeModule
 	{
 	}
 
-	internal unsafe static bi* CStringAssign(bi* h, char* pszSrc)
+	internal unsafe static CString* CStringAssign(CString* h, char* pszSrc)
 	{
 		char* end;
 		int length;
@@ -924,11 +924,11 @@ internal partial class NativeModule
 			}
 			length = (int)(end - pszSrc);
 		}
-		aer((bq*)h, pszSrc, length);
+		aer((CSimpleString*)h, pszSrc, length);
 		return h;
 	}
 
-	internal unsafe static int CStringCompare(bi* h, char* psz)
+	internal unsafe static int CStringCompare(CString* h, char* psz)
 	{
 		// Null is rejected with E_FAIL before StringCompare, which would otherwise dereference it.
 		if (psz == null)
@@ -939,7 +939,7 @@ internal partial class NativeModule
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool CStringCheckImplicitLoad(bi* h, void* pv)
+	internal unsafe static bool CStringCheckImplicitLoad(CString* h, void* pv)
 	{
 		HINSTANCE__* instance = null;
 		uint id = 0u;
@@ -962,7 +962,7 @@ internal partial class NativeModule
 	}
 
 	[SpecialName]
-	internal unsafe static bq* SimpleStringCopyConstruct(bq* h, bq* strSrc)
+	internal unsafe static CSimpleString* SimpleStringCopyConstruct(CSimpleString* h, CSimpleString* strSrc)
 	{
 		// The header is found by stepping 16 bytes back from the character pointer.
 		CStringData* data = (CStringData*)(*(int*)strSrc - 16);
@@ -970,7 +970,7 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static int CStringLoadString(bi* h, uint nID)
+	internal unsafe static int CStringLoadString(CString* h, uint nID)
 	{
 		HINSTANCE__* instance = afh(nID, 0);
 		if (instance == null)
@@ -980,7 +980,7 @@ internal partial class NativeModule
 		return aei(h, instance, nID);
 	}
 
-	internal unsafe static bq* SimpleStringAssign(bq* h, char* pszSrc)
+	internal unsafe static CSimpleString* SimpleStringAssign(CSimpleString* h, char* pszSrc)
 	{
 		char* end;
 		int length;
@@ -1004,7 +1004,7 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static char* SimpleStringGetBuffer(bq* h, int nMinBufferLength)
+	internal unsafe static char* SimpleStringGetBuffer(CSimpleString* h, int nMinBufferLength)
 	{
 		// A negative minimum length raises invalid-argument before the header is touched.
 		if (nMinBufferLength < 0)
@@ -1022,23 +1022,23 @@ internal partial class NativeModule
 		return (char*)(*(int*)h);
 	}
 
-	internal unsafe static char* SimpleStringGetString(bq* h)
+	internal unsafe static char* SimpleStringGetString(CSimpleString* h)
 	{
 		return (char*)(*(int*)h);
 	}
 
-	internal unsafe static void SimpleStringAttach(bq* h, CStringData* pData)
+	internal unsafe static void SimpleStringAttach(CSimpleString* h, CStringData* pData)
 	{
 		*(int*)h = (int)((byte*)pData + 16);
 	}
 
-	internal unsafe static CStringData* SimpleStringGetData(bq* h)
+	internal unsafe static CStringData* SimpleStringGetData(CSimpleString* h)
 	{
 		// Inverse of SimpleStringAttach: the character pointer minus 16 is the header.
 		return (CStringData*)(*(int*)h - 16);
 	}
 
-	internal unsafe static void SimpleStringSetString(bq* h, char* pszSrc)
+	internal unsafe static void SimpleStringSetString(CSimpleString* h, char* pszSrc)
 	{
 		char* end;
 		int length;
@@ -1073,7 +1073,7 @@ internal partial class NativeModule
 		afu((int)(-2147024882));
 	}
 
-	internal unsafe static char* SimpleStringPrepareWrite(bq* h, int nLength)
+	internal unsafe static char* SimpleStringPrepareWrite(CSimpleString* h, int nLength)
 	{
 		// Negative lengths are rejected with invalid-argument.
 		if (nLength < 0)
@@ -1112,7 +1112,7 @@ internal partial class NativeModule
 		return (int)(end - psz);
 	}
 
-	internal unsafe static void SimpleStringPrepareWrite2(bq* h, int nLength)
+	internal unsafe static void SimpleStringPrepareWrite2(CSimpleString* h, int nLength)
 	{
 		// The string header sits 16 bytes before the characters. At +4 is the current length, at
 		// +8 the allocated length and at +12 the reference count.
@@ -1399,25 +1399,25 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static ca* VectorBegin(bz* h, ca* s)
+	internal unsafe static LonDeviceDefConstIterator* VectorBegin(LonDeviceDefVector* h, LonDeviceDefConstIterator* s)
 	{
 		*(int*)s = *(int*)h;
 		return s;
 	}
 
-	internal unsafe static ca* VectorEnd(bz* h, ca* s)
+	internal unsafe static LonDeviceDefConstIterator* VectorEnd(LonDeviceDefVector* h, LonDeviceDefConstIterator* s)
 	{
 		*(int*)s = *(int*)((byte*)h + 4);
 		return s;
 	}
 
-	internal unsafe static ca* ConstIteratorConstruct(ca* h, CLonDeviceDef* _Parg, _Container_base0* _Pvector)
+	internal unsafe static LonDeviceDefConstIterator* ConstIteratorConstruct(LonDeviceDefConstIterator* h, CLonDeviceDef* _Parg, _Container_base0* _Pvector)
 	{
 		*(int*)h = (int)_Parg;
 		return h;
 	}
 
-	internal unsafe static cb* VectorValConstruct(cb* h, cc* _Al)
+	internal unsafe static LonDeviceDefVectorVal* VectorValConstruct(LonDeviceDefVectorVal* h, LonDeviceDefAllocator* _Al)
 	{
 		*(int*)h = 0;
 		*(int*)((byte*)h + 4) = 0;
@@ -1426,7 +1426,7 @@ internal partial class NativeModule
 	}
 
 	[SpecialName]
-	internal unsafe static cc* AllocatorAssign(cc* h, cc* s)
+	internal unsafe static LonDeviceDefAllocator* AllocatorAssign(LonDeviceDefAllocator* h, LonDeviceDefAllocator* s)
 	{
 		return h;
 	}
@@ -1435,45 +1435,45 @@ internal partial class NativeModule
 	/// uint.MaxValue / 12, the largest count of 12-byte device definitions that fits the address
 	/// space.
 	/// </summary>
-	internal unsafe static uint AllocatorMaxSize(cc* h)
+	internal unsafe static uint AllocatorMaxSize(LonDeviceDefAllocator* h)
 	{
 		return 357913941u;
 	}
 
-	internal unsafe static uint VectorMaxSize(bz* h)
+	internal unsafe static uint VectorMaxSize(LonDeviceDefVector* h)
 	{
 		return 357913941u;
 	}
 
-	internal unsafe static CLonDeviceDef* AllocatorAllocate(cc* h, uint _Count)
+	internal unsafe static CLonDeviceDef* AllocatorAllocate(LonDeviceDefAllocator* h, uint _Count)
 	{
 		return agj(_Count, 0);
 	}
 
-	internal unsafe static uint VectorSize(bz* h)
+	internal unsafe static uint VectorSize(LonDeviceDefVector* h)
 	{
 		// Elements are 12 bytes, so a span of 36 bytes between first and last is 3 entries.
 		return (uint)((*(int*)((byte*)h + 4) - *(int*)h) / 12);
 	}
 
-	internal unsafe static u* IteratorIncrement(u* h)
+	internal unsafe static LonDeviceDefIterator* IteratorIncrement(LonDeviceDefIterator* h)
 	{
 		*(int*)h += 12;
 		return h;
 	}
 
-	internal unsafe static void IteratorDestroy(u* h, u* s)
+	internal unsafe static void IteratorDestroy(LonDeviceDefIterator* h, LonDeviceDefIterator* s)
 	{
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IteratorEquals(u* h, u* _Right)
+	internal unsafe static bool IteratorEquals(LonDeviceDefIterator* h, LonDeviceDefIterator* _Right)
 	{
 		return *(int*)h == *(int*)_Right;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IteratorNotEquals(u* h, u* _Right)
+	internal unsafe static bool IteratorNotEquals(LonDeviceDefIterator* h, LonDeviceDefIterator* _Right)
 	{
 		return *(int*)h != *(int*)_Right;
 	}
@@ -1517,7 +1517,7 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static void AllocatorConstruct(cc* h, CLonDeviceDef* _Ptr, CLonDeviceDef* _Val)
+	internal unsafe static void AllocatorConstruct(LonDeviceDefAllocator* h, CLonDeviceDef* _Ptr, CLonDeviceDef* _Val)
 	{
 		CLonDeviceDef* ptr = _Ptr;
 		void* place = _Ptr;
@@ -1549,7 +1549,7 @@ internal partial class NativeModule
 		return _Arg;
 	}
 
-	internal unsafe static void ConstructCopy(cc* _Alval, CLonDeviceDef* _Pdest, CLonDeviceDef* _Src)
+	internal unsafe static void ConstructCopy(LonDeviceDefAllocator* _Alval, CLonDeviceDef* _Pdest, CLonDeviceDef* _Src)
 	{
 		CLonDeviceDef* ptr = _Pdest;
 		void* place = _Pdest;
@@ -1576,30 +1576,30 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static CLonDeviceDef* IteratorDereference(u* h)
+	internal unsafe static CLonDeviceDef* IteratorDereference(LonDeviceDefIterator* h)
 	{
 		return (CLonDeviceDef*)(*(int*)h);
 	}
 
-	internal unsafe static _Nonscalar_ptr_iterator_tag PtrCategory(u* h, CLonDeviceDef** s)
+	internal unsafe static _Nonscalar_ptr_iterator_tag PtrCategory(LonDeviceDefIterator* h, CLonDeviceDef** s)
 	{
 		_Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
 		return result;
 	}
 
-	internal unsafe static CLonDeviceDef* UninitializedCopy(u _First, u _Last, CLonDeviceDef* _Dest, cc* _Al)
+	internal unsafe static CLonDeviceDef* UninitializedCopy(LonDeviceDefIterator _First, LonDeviceDefIterator _Last, CLonDeviceDef* _Dest, LonDeviceDefAllocator* _Al)
 	{
 		_Nonscalar_ptr_iterator_tag category = default(_Nonscalar_ptr_iterator_tag);
 		return agw(_First, _Last, _Dest, _Al, category);
 	}
 
-	internal unsafe static CLonDeviceDef* VectorUninitializedCopy(bz* h, u _First, u _Last, CLonDeviceDef* _Ptr)
+	internal unsafe static CLonDeviceDef* VectorUninitializedCopy(LonDeviceDefVector* h, LonDeviceDefIterator _First, LonDeviceDefIterator _Last, CLonDeviceDef* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag category = default(_Nonscalar_ptr_iterator_tag);
-		return agw(_First, _Last, _Ptr, (cc*)((byte*)h + 12), category);
+		return agw(_First, _Last, _Ptr, (LonDeviceDefAllocator*)((byte*)h + 12), category);
 	}
 
-	internal unsafe static u* VectorEnd(bz* h, u* s)
+	internal unsafe static LonDeviceDefIterator* VectorEnd(LonDeviceDefVector* h, LonDeviceDefIterator* s)
 	{
 		*(int*)s = *(int*)((byte*)h + 4);
 		return s;
@@ -1609,19 +1609,19 @@ internal partial class NativeModule
 	{
 	}
 
-	internal unsafe static u* IteratorConstruct(u* h, CLonDeviceDef* _Parg, _Container_base0* _Pvector)
+	internal unsafe static LonDeviceDefIterator* IteratorConstruct(LonDeviceDefIterator* h, CLonDeviceDef* _Parg, _Container_base0* _Pvector)
 	{
 		*(int*)h = (int)_Parg;
 		return h;
 	}
 
-	internal unsafe static u* VectorBegin(bz* h, u* s)
+	internal unsafe static LonDeviceDefIterator* VectorBegin(LonDeviceDefVector* h, LonDeviceDefIterator* s)
 	{
 		*(int*)s = *(int*)h;
 		return s;
 	}
 
-	internal unsafe static void DestroyTrivial(cb* h)
+	internal unsafe static void DestroyTrivial(LonDeviceDefVectorVal* h)
 	{
 	}
 
@@ -1641,17 +1641,17 @@ internal partial class NativeModule
 		LonDeviceDefDestroy(_Ptr);
 	}
 
-	internal unsafe static void AllocatorDestroy(cc* h, CLonDeviceDef* _Ptr)
+	internal unsafe static void AllocatorDestroy(LonDeviceDefAllocator* h, CLonDeviceDef* _Ptr)
 	{
 		LonDeviceDefDestroy(_Ptr);
 	}
 
-	internal unsafe static void DestroyElement(cc* _Alval, CLonDeviceDef* _Pdest)
+	internal unsafe static void DestroyElement(LonDeviceDefAllocator* _Alval, CLonDeviceDef* _Pdest)
 	{
 		LonDeviceDefDestroy(_Pdest);
 	}
 
-	internal unsafe static void DestroyRange(CLonDeviceDef* _First, CLonDeviceDef* _Last, cc* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void DestroyRange(CLonDeviceDef* _First, CLonDeviceDef* _Last, LonDeviceDefAllocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
 	{
 		if (_First != _Last)
 		{
@@ -1672,7 +1672,7 @@ internal partial class NativeModule
 		return result;
 	}
 
-	internal unsafe static void DestroyRange(CLonDeviceDef* _First, CLonDeviceDef* _Last, cc* _Al)
+	internal unsafe static void DestroyRange(CLonDeviceDef* _First, CLonDeviceDef* _Last, LonDeviceDefAllocator* _Al)
 	{
 		CLonDeviceDef* ptr = _First;
 		if (_First != _Last)
@@ -1687,7 +1687,7 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static void VectorDestroyRange(bz* h, CLonDeviceDef* _First, CLonDeviceDef* _Last)
+	internal unsafe static void VectorDestroyRange(LonDeviceDefVector* h, CLonDeviceDef* _First, CLonDeviceDef* _Last)
 	{
 		CLonDeviceDef* ptr = _First;
 		if (_First != _Last)
@@ -1702,12 +1702,12 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static void AllocatorDeallocate(cc* h, CLonDeviceDef* _Ptr, uint __unnamed001)
+	internal unsafe static void AllocatorDeallocate(LonDeviceDefAllocator* h, CLonDeviceDef* _Ptr, uint __unnamed001)
 	{
 		delete(_Ptr);
 	}
 
-	internal unsafe static void VectorTidy(bz* h)
+	internal unsafe static void VectorTidy(LonDeviceDefVector* h)
 	{
 		// An unallocated vector has a null first pointer and needs no destruction.
 		if (*(int*)h != 0)
@@ -1733,7 +1733,7 @@ internal partial class NativeModule
 		*(int*)((byte*)h + 8) = 0;
 	}
 
-	internal unsafe static void VectorDestroy(bz* h)
+	internal unsafe static void VectorDestroy(LonDeviceDefVector* h)
 	{
 		VectorTidy(h);
 	}
@@ -1745,9 +1745,9 @@ internal partial class NativeModule
 		DomainAssign((CDomainBase*)((IntPtr)h + index * 23 + 20), dom);
 	}
 
-	internal unsafe static bp* PacketGetDomainId(CGSLonPacket* h)
+	internal unsafe static DomainId* PacketGetDomainId(CGSLonPacket* h)
 	{
-		return (bp*)((IntPtr)h + 36);
+		return (DomainId*)((IntPtr)h + 36);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -1756,19 +1756,19 @@ internal partial class NativeModule
 		return *(sbyte*)((IntPtr)h + 4) != 0;
 	}
 
-	internal unsafe static bi* CStringAssign(bi* h, bi* strSrc)
+	internal unsafe static CString* CStringAssign(CString* h, CString* strSrc)
 	{
-		aej((bq*)h, (bq*)strSrc);
+		aej((CSimpleString*)h, (CSimpleString*)strSrc);
 		return h;
 	}
 
-	internal unsafe static LDVCode LdvReadMessage(cl* h, void* msg_p, uint length)
+	internal unsafe static LDVCode LdvReadMessage(LdvDriverWrapper* h, void* msg_p, uint length)
 	{
 		// The driver object is embedded at +784 in this wrapper.
 		return LdvRead((CWldv32DllEx*)((IntPtr)h + 784), (byte*)msg_p, length);
 	}
 
-	internal unsafe static LDVCode LdvWriteMessage(cl* h, void* msg_p, uint length)
+	internal unsafe static LDVCode LdvWriteMessage(LdvDriverWrapper* h, void* msg_p, uint length)
 	{
 		// Same +784 driver offset as LdvReadMessage. Only the buffer is passed to LdvWrite.
 		return LdvWrite((CWldv32DllEx*)((IntPtr)h + 784), (byte*)msg_p);
@@ -1823,7 +1823,7 @@ internal partial class NativeModule
 		return *(int*)((IntPtr)h + 4);
 	}
 
-	internal unsafe static bi* CStringAssignAlt(bi* h, char* pszSrc)
+	internal unsafe static CString* CStringAssignAlt(CString* h, char* pszSrc)
 	{
 		char* end;
 		int length;
@@ -1843,11 +1843,11 @@ internal partial class NativeModule
 			}
 			length = (int)(end - pszSrc);
 		}
-		akj((bq*)h, pszSrc, length);
+		akj((CSimpleString*)h, pszSrc, length);
 		return h;
 	}
 
-	internal unsafe static int CStringFindOneOf(bi* h, char* pszCharSet)
+	internal unsafe static int CStringFindOneOf(CString* h, char* pszCharSet)
 	{
 		char* found = wcspbrk((char*)(*(int*)h), pszCharSet);
 		int result;
@@ -1864,36 +1864,36 @@ internal partial class NativeModule
 		return result;
 	}
 
-	internal unsafe static bi* CStringTrim(bi* h, char* pszTargets)
+	internal unsafe static CString* CStringTrim(CString* h, char* pszTargets)
 	{
 		// Trims the right side first, then the left, with the same target set.
 		return ajt(CStringTrimRight(h, pszTargets), pszTargets);
 	}
 
-	internal unsafe static uint ListSize(cv* h)
+	internal unsafe static uint ListSize(PacketList* h)
 	{
 		return (uint)(*(int*)((byte*)h + 4));
 	}
 
-	internal unsafe static cw* ListIteratorConstruct(cw* h)
+	internal unsafe static PacketListIterator* ListIteratorConstruct(PacketListIterator* h)
 	{
 		*(int*)h = 0;
 		return h;
 	}
 
-	internal unsafe static CGSLonPacket** ListIteratorDereference(cw* h)
+	internal unsafe static CGSLonPacket** ListIteratorDereference(PacketListIterator* h)
 	{
 		// List nodes hold next and previous links at +0 and +4, and the packet pointer at +8.
 		return (CGSLonPacket**)(*(int*)h + 8);
 	}
 
-	internal unsafe static bi* CStringConstruct(bi* h, char* pch, int nLength, IAtlStringMgr* pStringMgr)
+	internal unsafe static CString* CStringConstruct(CString* h, char* pch, int nLength, IAtlStringMgr* pStringMgr)
 	{
-		aee((bq*)h, pch, nLength, pStringMgr);
+		aee((CSimpleString*)h, pch, nLength, pStringMgr);
 		return h;
 	}
 
-	internal unsafe static bi* CStringTrimRight(bi* h, char* pszTargets)
+	internal unsafe static CString* CStringTrimRight(CString* h, char* pszTargets)
 	{
 		// Null or empty targets leave the string unchanged.
 		if (pszTargets != null && *(short*)pszTargets != 0)
@@ -1925,7 +1925,7 @@ internal partial class NativeModule
 				{
 					// Truncate at the run start. For example, "ab  " with target " " keeps length
 					// 2.
-					akl((bq*)h, (int)(trailing - (char*)(*(int*)h)));
+					akl((CSimpleString*)h, (int)(trailing - (char*)(*(int*)h)));
 				}
 			}
 			return h;
@@ -1933,7 +1933,7 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static bq* SimpleStringAssignAlt(bq* h, char* pszSrc)
+	internal unsafe static CSimpleString* SimpleStringAssignAlt(CSimpleString* h, char* pszSrc)
 	{
 		char* end;
 		int length;
@@ -1957,66 +1957,66 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static cw* ListBegin(cv* h, cw* s)
+	internal unsafe static PacketListIterator* ListBegin(PacketList* h, PacketListIterator* s)
 	{
 		*(int*)s = *(int*)h;
 		return s;
 	}
 
-	internal unsafe static void ListFreeHead(da* h)
+	internal unsafe static void ListFreeHead(PacketListVal* h)
 	{
 		delete((void*)(*(int*)h));
 	}
 
-	internal unsafe static db._Node** ListNextNode(db._Node* _Pnode)
+	internal unsafe static PacketListNod._Node** ListNextNode(PacketListNod._Node* _Pnode)
 	{
-		return (db._Node**)_Pnode;
+		return (PacketListNod._Node**)_Pnode;
 	}
 
-	internal unsafe static db._Node** ListPrevNode(db._Node* _Pnode)
+	internal unsafe static PacketListNod._Node** ListPrevNode(PacketListNod._Node* _Pnode)
 	{
-		return (db._Node**)((byte*)_Pnode + 4);
+		return (PacketListNod._Node**)((byte*)_Pnode + 4);
 	}
 
-	internal unsafe static cx* AllocatorInit(cx* h)
+	internal unsafe static PacketAllocator* AllocatorInit(PacketAllocator* h)
 	{
 		return h;
 	}
 
 	[SpecialName]
-	internal unsafe static cx* AllocatorAssign(cx* h, cx* s)
+	internal unsafe static PacketAllocator* AllocatorAssign(PacketAllocator* h, PacketAllocator* s)
 	{
 		return h;
 	}
 
-	internal unsafe static void AllocatorDeallocate(dc* h, db._Node* _Ptr, uint __unnamed001)
+	internal unsafe static void AllocatorDeallocate(PacketListNodeAllocator* h, PacketListNod._Node* _Ptr, uint __unnamed001)
 	{
 		delete(_Ptr);
 	}
 
-	internal unsafe static cw* ListIteratorConstruct(cw* h, db._Node* _Pnode, da* _Plist)
+	internal unsafe static PacketListIterator* ListIteratorConstruct(PacketListIterator* h, PacketListNod._Node* _Pnode, PacketListVal* _Plist)
 	{
 		*(int*)h = (int)_Pnode;
 		return h;
 	}
 
-	internal unsafe static cu* ListConstIteratorConstruct(cu* h)
+	internal unsafe static PacketListConstIterator* ListConstIteratorConstruct(PacketListConstIterator* h)
 	{
 		*(int*)h = 0;
 		return h;
 	}
 
-	internal unsafe static CGSLonPacket** ListConstIteratorDereference(cu* h)
+	internal unsafe static CGSLonPacket** ListConstIteratorDereference(PacketListConstIterator* h)
 	{
 		return (CGSLonPacket**)(*(int*)h + 8);
 	}
 
-	internal unsafe static db._Node* ListNodeOf(dd* h)
+	internal unsafe static PacketListNod._Node* ListNodeOf(PacketListUncheckedIterator* h)
 	{
-		return (db._Node*)(*(int*)h);
+		return (PacketListNod._Node*)(*(int*)h);
 	}
 
-	internal unsafe static void SimpleStringSetStringAlt(bq* h, char* pszSrc)
+	internal unsafe static void SimpleStringSetStringAlt(CSimpleString* h, char* pszSrc)
 	{
 		char* end;
 		int length;
@@ -2039,40 +2039,40 @@ internal partial class NativeModule
 		akj(h, pszSrc, length);
 	}
 
-	internal unsafe static CGSLonPacket** ListNodeValue(db._Node* _Pnode)
+	internal unsafe static CGSLonPacket** ListNodeValue(PacketListNod._Node* _Pnode)
 	{
 		return (CGSLonPacket**)((byte*)_Pnode + 8);
 	}
 
-	internal unsafe static db* ListNodConstruct(db* h, cx* _Al)
+	internal unsafe static PacketListNod* ListNodConstruct(PacketListNod* h, PacketAllocator* _Al)
 	{
 		return h;
 	}
 
-	internal unsafe static db._Node* AllocatorAllocate(dc* h, uint _Count)
+	internal unsafe static PacketListNod._Node* AllocatorAllocate(PacketListNodeAllocator* h, uint _Count)
 	{
 		return alb(_Count, 0);
 	}
 
-	internal unsafe static cu* ListConstIteratorConstruct(cu* h, db._Node* _Pnode, da* _Plist)
+	internal unsafe static PacketListConstIterator* ListConstIteratorConstruct(PacketListConstIterator* h, PacketListNod._Node* _Pnode, PacketListVal* _Plist)
 	{
 		*(int*)h = (int)_Pnode;
 		return h;
 	}
 
-	internal unsafe static dd* ListUncheckedIteratorConstruct(dd* h)
+	internal unsafe static PacketListUncheckedIterator* ListUncheckedIteratorConstruct(PacketListUncheckedIterator* h)
 	{
 		*(int*)h = 0;
 		return h;
 	}
 
-	internal unsafe static uint ListMaxSize(cv* h)
+	internal unsafe static uint ListMaxSize(PacketList* h)
 	{
 		// uint.MaxValue / 4, since each stored value is a 4-byte pointer.
 		return 1073741823u;
 	}
 
-	internal unsafe static dd* ListUncheckedIteratorConstruct(dd* h, db._Node* _Pnode, da* _Plist)
+	internal unsafe static PacketListUncheckedIterator* ListUncheckedIteratorConstruct(PacketListUncheckedIterator* h, PacketListNod._Node* _Pnode, PacketListVal* _Plist)
 	{
 		*(int*)h = (int)_Pnode;
 		return h;
@@ -2087,7 +2087,7 @@ internal partial class NativeModule
 		return (int)wcsnlen(psz, sizeInXChar);
 	}
 
-	internal unsafe static uint AllocatorMaxSize(cx* h)
+	internal unsafe static uint AllocatorMaxSize(PacketAllocator* h)
 	{
 		return 1073741823u;
 	}
@@ -2108,7 +2108,7 @@ internal partial class NativeModule
 		return result;
 	}
 
-	internal unsafe static void DestroyElement(dc* _Alval, db._Node* _Pdest)
+	internal unsafe static void DestroyElement(PacketListNodeAllocator* _Alval, PacketListNod._Node* _Pdest)
 	{
 	}
 
@@ -2117,7 +2117,7 @@ internal partial class NativeModule
 		return _Val;
 	}
 
-	internal unsafe static void ConstructCopy(cx* _Alval, CGSLonPacket** _Pdest, CGSLonPacket** _Src)
+	internal unsafe static void ConstructCopy(PacketAllocator* _Alval, CGSLonPacket** _Pdest, CGSLonPacket** _Src)
 	{
 		CGSLonPacket** ptr = _Pdest;
 		void* place = _Pdest;
@@ -2143,12 +2143,12 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static dc* AllocatorConvert(dc* h, cx* s)
+	internal unsafe static PacketListNodeAllocator* AllocatorConvert(PacketListNodeAllocator* h, PacketAllocator* s)
 	{
 		return h;
 	}
 
-	internal unsafe static void AllocatorConstruct(cx* h, CGSLonPacket** _Ptr, CGSLonPacket** _Val)
+	internal unsafe static void AllocatorConstruct(PacketAllocator* h, CGSLonPacket** _Ptr, CGSLonPacket** _Val)
 	{
 		CGSLonPacket** ptr = _Ptr;
 		void* place = _Ptr;
@@ -2174,7 +2174,7 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static void AllocatorDestroy(dc* h, db._Node* _Ptr)
+	internal unsafe static void AllocatorDestroy(PacketListNodeAllocator* h, PacketListNod._Node* _Ptr)
 	{
 	}
 
@@ -2221,7 +2221,7 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static void DestroyTrivial(db._Node* _Ptr)
+	internal unsafe static void DestroyTrivial(PacketListNod._Node* _Ptr)
 	{
 	}
 
@@ -2288,124 +2288,124 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static de* TreeEnd(dh* h, de* s)
+	internal unsafe static AddressTreeIterator* TreeEnd(AddressTree* h, AddressTreeIterator* s)
 	{
 		*(int*)s = *(int*)((byte*)h + 4);
 		return s;
 	}
 
-	internal unsafe static uint TreeSize(dh* h)
+	internal unsafe static uint TreeSize(AddressTree* h)
 	{
 		return (uint)(*(int*)((byte*)h + 8));
 	}
 
-	internal unsafe static br* TreeIteratorDereference(de* h)
+	internal unsafe static NodeAddress* TreeIteratorDereference(AddressTreeIterator* h)
 	{
 		// The node value follows the three 4-byte links at +12.
-		return (br*)(*(int*)h + 12);
+		return (NodeAddress*)(*(int*)h + 12);
 	}
 
-	internal unsafe static de* TreeIteratorIncrement(de* h)
+	internal unsafe static AddressTreeIterator* TreeIteratorIncrement(AddressTreeIterator* h)
 	{
-		amf((dn*)h);
+		amf((AddressTreeUncheckedIterator*)h);
 		return h;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IteratorNotEquals(de* h, de* _Right)
+	internal unsafe static bool IteratorNotEquals(AddressTreeIterator* h, AddressTreeIterator* _Right)
 	{
 		return *(int*)h != *(int*)_Right;
 	}
 
-	internal unsafe static dl._Node** TreeHead(dh* h)
+	internal unsafe static AddressTreeNod._Node** TreeHead(AddressTree* h)
 	{
-		return (dl._Node**)(*(int*)((byte*)h + 4));
+		return (AddressTreeNod._Node**)(*(int*)((byte*)h + 4));
 	}
 
-	internal unsafe static void TreeFreeHead(dm* h)
+	internal unsafe static void TreeFreeHead(AddressTreeVal* h)
 	{
 		delete((void*)(*(int*)((byte*)h + 4)));
 	}
 
-	internal unsafe static br* TreeNodeValue(dl._Node* _Pnode)
+	internal unsafe static NodeAddress* TreeNodeValue(AddressTreeNod._Node* _Pnode)
 	{
-		return (br*)((byte*)_Pnode + 12);
+		return (NodeAddress*)((byte*)_Pnode + 12);
 	}
 
-	internal unsafe static di* AllocatorInit(di* h)
+	internal unsafe static AddressAllocator* AllocatorInit(AddressAllocator* h)
 	{
 		return h;
 	}
 
-	internal unsafe static de* TreeIteratorConstruct(de* h, dl._Node* _Pnode, dm* _Plist)
+	internal unsafe static AddressTreeIterator* TreeIteratorConstruct(AddressTreeIterator* h, AddressTreeNod._Node* _Pnode, AddressTreeVal* _Plist)
 	{
 		*(int*)h = (int)_Pnode;
 		return h;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IteratorEquals(de* h, de* _Right)
+	internal unsafe static bool IteratorEquals(AddressTreeIterator* h, AddressTreeIterator* _Right)
 	{
 		return *(int*)h == *(int*)_Right;
 	}
 
-	internal unsafe static sbyte* TreeNodeIsNil(dl._Node* _Pnode)
+	internal unsafe static sbyte* TreeNodeIsNil(AddressTreeNod._Node* _Pnode)
 	{
 		// +18 is the color and +19 the nil flag, right after the links and the 2-byte value.
 		return (sbyte*)((IntPtr)(void*)_Pnode + 19);
 	}
 
-	internal unsafe static dl._Node** TreeLeft(dl._Node* _Pnode)
+	internal unsafe static AddressTreeNod._Node** TreeLeft(AddressTreeNod._Node* _Pnode)
 	{
-		return (dl._Node**)_Pnode;
+		return (AddressTreeNod._Node**)_Pnode;
 	}
 
-	internal unsafe static dl._Node** TreeParent(dl._Node* _Pnode)
+	internal unsafe static AddressTreeNod._Node** TreeParent(AddressTreeNod._Node* _Pnode)
 	{
-		return (dl._Node**)((byte*)_Pnode + 4);
+		return (AddressTreeNod._Node**)((byte*)_Pnode + 4);
 	}
 
-	internal unsafe static dl._Node** TreeRight(dl._Node* _Pnode)
+	internal unsafe static AddressTreeNod._Node** TreeRight(AddressTreeNod._Node* _Pnode)
 	{
-		return (dl._Node**)((byte*)_Pnode + 8);
+		return (AddressTreeNod._Node**)((byte*)_Pnode + 8);
 	}
 
 	[SpecialName]
-	internal unsafe static di* AllocatorAssign(di* h, di* s)
+	internal unsafe static AddressAllocator* AllocatorAssign(AddressAllocator* h, AddressAllocator* s)
 	{
 		return h;
 	}
 
-	internal unsafe static void AllocatorDeallocate(dp* h, dl._Node* _Ptr, uint __unnamed001)
+	internal unsafe static void AllocatorDeallocate(AddressTreeNodeAllocator* h, AddressTreeNod._Node* _Ptr, uint __unnamed001)
 	{
 		delete(_Ptr);
 	}
 
-	internal unsafe static dn* TreeUncheckedIteratorConstruct(dn* h, dl._Node* _Pnode, dm* _Plist)
+	internal unsafe static AddressTreeUncheckedIterator* TreeUncheckedIteratorConstruct(AddressTreeUncheckedIterator* h, AddressTreeNod._Node* _Pnode, AddressTreeVal* _Plist)
 	{
 		*(int*)h = (int)_Pnode;
 		return h;
 	}
 
-	internal unsafe static sbyte* TreeNodeColor(dl._Node* _Pnode)
+	internal unsafe static sbyte* TreeNodeColor(AddressTreeNod._Node* _Pnode)
 	{
 		return (sbyte*)((IntPtr)(void*)_Pnode + 18);
 	}
 
-	internal unsafe static dl* TreeValConstruct(dl* h, df* _Parg, di* _Al)
+	internal unsafe static AddressTreeNod* TreeValConstruct(AddressTreeNod* h, AddressLess* _Parg, AddressAllocator* _Al)
 	{
-		df comparer = *_Parg;
+		AddressLess comparer = *_Parg;
 		return h;
 	}
 
-	internal unsafe static dl._Node* AllocatorAllocate(dp* h, uint _Count)
+	internal unsafe static AddressTreeNod._Node* AllocatorAllocate(AddressTreeNodeAllocator* h, uint _Count)
 	{
 		return ang(_Count, 0);
 	}
 
-	internal unsafe static void TreeErase(dh* h, dl._Node* _Rootnode)
+	internal unsafe static void TreeErase(AddressTree* h, AddressTreeNod._Node* _Rootnode)
 	{
-		dl._Node* node = _Rootnode;
+		AddressTreeNod._Node* node = _Rootnode;
 		// Byte 19 marks the sentinel nil node, which ends every branch and is never freed here.
 		if (*(sbyte*)((IntPtr)(void*)_Rootnode + 19) == 0)
 		{
@@ -2413,10 +2413,10 @@ internal partial class NativeModule
 			{
 				// The right subtree is erased recursively, while the left spine is walked in the
 				// loop, so recursion depth follows right links only.
-				TreeErase(h, (dl._Node*)(*(int*)((byte*)node + 8)));
+				TreeErase(h, (AddressTreeNod._Node*)(*(int*)((byte*)node + 8)));
 				// The left child is read before the node is deleted, because the node's memory is
 				// gone afterwards.
-				node = (dl._Node*)(*(int*)node);
+				node = (AddressTreeNod._Node*)(*(int*)node);
 				delete(_Rootnode);
 				_Rootnode = node;
 			}
@@ -2424,26 +2424,26 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static dl._Node** TreeRightmost(dh* h)
+	internal unsafe static AddressTreeNod._Node** TreeRightmost(AddressTree* h)
 	{
 		// Rightmost and root hang off the head node at +8 and +4. The head's left field, at +0,
 		// holds the leftmost node.
-		return (dl._Node**)(*(int*)((byte*)h + 4) + 8);
+		return (AddressTreeNod._Node**)(*(int*)((byte*)h + 4) + 8);
 	}
 
-	internal unsafe static dl._Node** TreeRoot(dh* h)
+	internal unsafe static AddressTreeNod._Node** TreeRoot(AddressTree* h)
 	{
-		return (dl._Node**)(*(int*)((byte*)h + 4) + 4);
+		return (AddressTreeNod._Node**)(*(int*)((byte*)h + 4) + 4);
 	}
 
-	internal unsafe static dq* TreeConstruct(dq* h, df _Parg)
+	internal unsafe static AddressTreeTraits* TreeConstruct(AddressTreeTraits* h, AddressLess _Parg)
 	{
 		return h;
 	}
 
-	internal unsafe static dl._Node* TreeIteratorNode(dn* h)
+	internal unsafe static AddressTreeNod._Node* TreeIteratorNode(AddressTreeUncheckedIterator* h)
 	{
-		return (dl._Node*)(*(int*)h);
+		return (AddressTreeNod._Node*)(*(int*)h);
 	}
 
 	internal unsafe static void SwapChar(sbyte* _Left, sbyte* _Right)
@@ -2453,21 +2453,21 @@ internal partial class NativeModule
 		*_Right = temp;
 	}
 
-	internal unsafe static br* Forward(br* _Val)
+	internal unsafe static NodeAddress* Forward(NodeAddress* _Val)
 	{
 		return _Val;
 	}
 
-	internal unsafe static void DestroyElement(di* _Alval, br* _Pdest)
+	internal unsafe static void DestroyElement(AddressAllocator* _Alval, NodeAddress* _Pdest)
 	{
 	}
 
-	internal unsafe static dp* AllocatorConvert(dp* h, di* s)
+	internal unsafe static AddressTreeNodeAllocator* AllocatorConvert(AddressTreeNodeAllocator* h, AddressAllocator* s)
 	{
 		return h;
 	}
 
-	internal unsafe static void AllocatorDestroy(di* h, br* _Ptr)
+	internal unsafe static void AllocatorDestroy(AddressAllocator* h, NodeAddress* _Ptr)
 	{
 	}
 
@@ -2476,11 +2476,11 @@ internal partial class NativeModule
 		return _Arg;
 	}
 
-	internal unsafe static void DestroyElement(br* _Ptr)
+	internal unsafe static void DestroyElement(NodeAddress* _Ptr)
 	{
 	}
 
-	internal unsafe static void* ScalarDelete(br* h, uint s)
+	internal unsafe static void* ScalarDelete(NodeAddress* h, uint s)
 	{
 		// This type has no destructor work, so only bit 0, the free request, matters.
 		if ((s & 1) != 0)
@@ -2886,7 +2886,7 @@ internal partial class NativeModule
 	}
 
 	[SpecialName]
-	internal unsafe static fq* WStringCopyConstruct(fq* h, fq* _Right)
+	internal unsafe static WString* WStringCopyConstruct(WString* h, WString* _Right)
 	{
 		*(int*)((byte*)h + 20) = 7;
 		*(int*)((byte*)h + 16) = 0;
@@ -2895,7 +2895,7 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static void WStringTidy(fq* h)
+	internal unsafe static void WStringTidy(WString* h)
 	{
 		// A capacity of 8 or more means the characters live on the heap. Below that they sit
 		// inside the object and must not be freed.
@@ -2908,7 +2908,7 @@ internal partial class NativeModule
 		*(short*)h = 0;
 	}
 
-	internal unsafe static uint WStringSize(fq* h)
+	internal unsafe static uint WStringSize(WString* h)
 	{
 		return (uint)(*(int*)((byte*)h + 16));
 	}
@@ -2919,22 +2919,22 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static ht* StringValConstruct(ht* h, ho* _Al)
+	internal unsafe static WStringVal* StringValConstruct(WStringVal* h, WCharAllocator* _Al)
 	{
 		return h;
 	}
 
-	internal unsafe static void DestroyTrivial(ht* h)
+	internal unsafe static void DestroyTrivial(WStringVal* h)
 	{
 	}
 
 	[SpecialName]
-	internal unsafe static ho* AllocatorAssign(ho* h, ho* s)
+	internal unsafe static WCharAllocator* AllocatorAssign(WCharAllocator* h, WCharAllocator* s)
 	{
 		return h;
 	}
 
-	internal unsafe static void WStringEos(fq* h, uint _Newsize)
+	internal unsafe static void WStringEos(WString* h, uint _Newsize)
 	{
 		*(int*)((byte*)h + 16) = (int)_Newsize;
 		char* buffer;
@@ -2951,22 +2951,22 @@ internal partial class NativeModule
 		*(short*)(buffer + _Newsize) = 0;
 	}
 
-	internal unsafe static void AllocatorDeallocate(ho* h, char* _Ptr, uint __unnamed001)
+	internal unsafe static void AllocatorDeallocate(WCharAllocator* h, char* _Ptr, uint __unnamed001)
 	{
 		delete(_Ptr);
 	}
 
-	internal unsafe static uint WStringMaxSize(fq* h)
+	internal unsafe static uint WStringMaxSize(WString* h)
 	{
 		return 2147483646u;
 	}
 
-	internal unsafe static char* AllocatorAllocate(ho* h, uint _Count)
+	internal unsafe static char* AllocatorAllocate(WCharAllocator* h, uint _Count)
 	{
 		return ate(_Count, 0);
 	}
 
-	internal unsafe static uint AllocatorMaxSize(ho* h)
+	internal unsafe static uint AllocatorMaxSize(WCharAllocator* h)
 	{
 		return 2147483647u;
 	}
@@ -3147,7 +3147,7 @@ internal partial class NativeModule
 	internal unsafe static void InitializeDefaultAppDomain(LanguageSupport* h)
 	{
 		// The message is set before the step, so a failure reports this stage.
-		GcRootAssign((nl*)h, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		GcRootAssign((GcRoot*)h, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		atv();
 	}
 
@@ -3155,7 +3155,7 @@ internal partial class NativeModule
 	[SecurityCritical]
 	internal unsafe static void InitializeUninitializer(LanguageSupport* h)
 	{
-		GcRootAssign((nl*)h, "The C++ module failed to load during registration for the unload events.\n");
+		GcRootAssign((GcRoot*)h, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(DomainUnload);
 	}
 
@@ -3225,14 +3225,14 @@ internal partial class NativeModule
 	[SecurityCritical]
 	internal unsafe static LanguageSupport* LanguageSupportConstruct(LanguageSupport* h)
 	{
-		GcRootConstruct((nl*)h);
+		GcRootConstruct((GcRoot*)h);
 		return h;
 	}
 
 	[SecurityCritical]
 	internal unsafe static void LanguageSupportDestroy(LanguageSupport* h)
 	{
-		GcRootDestroy((nl*)h);
+		GcRootDestroy((GcRoot*)h);
 	}
 
 	[DebuggerStepThrough]
@@ -3244,7 +3244,7 @@ internal partial class NativeModule
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
-			GcRootAssign((nl*)h, "The C++ module failed to load.\n");
+			GcRootAssign((GcRoot*)h, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			// The increment and its flag are set inside a finally of a constrained region, so a
 			// thread abort cannot separate them and Cleanup cannot decrement a count it never
@@ -3269,13 +3269,13 @@ internal partial class NativeModule
 			}
 			// The message held in the root names the start-up stage that failed, because each
 			// stage stores its own text before it runs.
-			ThrowModuleLoadException(GcRootGet((nl*)h), ex);
+			ThrowModuleLoadException(GcRootGet((GcRoot*)h), ex);
 		}
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static nl* GcRootConstruct(nl* h)
+	internal unsafe static GcRoot* GcRootConstruct(GcRoot* h)
 	{
 		// A handle to null is allocated now. Later GcRootAssign calls only replace its target.
 		IntPtr handle = (IntPtr)GCHandle.Alloc(null);
@@ -3285,7 +3285,7 @@ internal partial class NativeModule
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void GcRootDestroy(nl* h)
+	internal unsafe static void GcRootDestroy(GcRoot* h)
 	{
 		IntPtr handle = new IntPtr(*(int*)h);
 		GCHandle gcHandle = (GCHandle)handle;
@@ -3296,7 +3296,7 @@ internal partial class NativeModule
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static nl* GcRootAssign(nl* h, string t)
+	internal unsafe static GcRoot* GcRootAssign(GcRoot* h, string t)
 	{
 		IntPtr handle = new IntPtr(*(int*)h);
 		GCHandle gcHandle = (GCHandle)handle;
@@ -3305,7 +3305,7 @@ internal partial class NativeModule
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static string GcRootGet(nl* h)
+	internal unsafe static string GcRootGet(GcRoot* h)
 	{
 		IntPtr handle = new IntPtr(*(int*)h);
 		GCHandle gcHandle = (GCHandle)handle;

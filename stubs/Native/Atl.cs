@@ -3,6 +3,8 @@
 namespace ATL
 {
     public struct CAtlBaseModule { }
+    public struct CSimpleString { }
+    public struct CString { }
     public struct CStringData { }
     public struct CAtlException { }
     public struct ATLSTRINGRESOURCEIMAGE { }

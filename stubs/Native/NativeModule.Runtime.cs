@@ -48,25 +48,25 @@ internal partial class NativeModule
     internal static void _app_exit_callback() { throw NativeHalfMissing(); }
 
     internal unsafe static CStringData* aeq(CStringData* data) { throw NativeHalfMissing(); }
-    internal unsafe static void aer(bq* h, char* pszSrc, int length) { throw NativeHalfMissing(); }
-    internal unsafe static void akj(bq* h, char* pszSrc, int length) { throw NativeHalfMissing(); }
-    internal unsafe static void akl(bq* h, int length) { throw NativeHalfMissing(); }
-    internal unsafe static void aee(bq* h, char* pch, int length, IAtlStringMgr* mgr) { throw NativeHalfMissing(); }
-    internal unsafe static void aej(bq* h, bq* src) { throw NativeHalfMissing(); }
-    internal unsafe static void afc(bq* h, int length) { throw NativeHalfMissing(); }
-    internal unsafe static void afd(bq* h, int length) { throw NativeHalfMissing(); }
-    internal unsafe static int aei(bi* h, HINSTANCE__* instance, uint id) { throw NativeHalfMissing(); }
+    internal unsafe static void aer(CSimpleString* h, char* pszSrc, int length) { throw NativeHalfMissing(); }
+    internal unsafe static void akj(CSimpleString* h, char* pszSrc, int length) { throw NativeHalfMissing(); }
+    internal unsafe static void akl(CSimpleString* h, int length) { throw NativeHalfMissing(); }
+    internal unsafe static void aee(CSimpleString* h, char* pch, int length, IAtlStringMgr* mgr) { throw NativeHalfMissing(); }
+    internal unsafe static void aej(CSimpleString* h, CSimpleString* src) { throw NativeHalfMissing(); }
+    internal unsafe static void afc(CSimpleString* h, int length) { throw NativeHalfMissing(); }
+    internal unsafe static void afd(CSimpleString* h, int length) { throw NativeHalfMissing(); }
+    internal unsafe static int aei(CString* h, HINSTANCE__* instance, uint id) { throw NativeHalfMissing(); }
     internal unsafe static HINSTANCE__* afh(uint id, ushort language) { throw NativeHalfMissing(); }
     internal unsafe static ATLSTRINGRESOURCEIMAGE* afm(HINSTANCE__* instance, HRSRC__* resource, uint id) { throw NativeHalfMissing(); }
-    internal unsafe static bi* ajt(bi* h, char* pszTargets) { throw NativeHalfMissing(); }
+    internal unsafe static CString* ajt(CString* h, char* pszTargets) { throw NativeHalfMissing(); }
 
     internal unsafe static CLonDeviceDef* agj(uint count, int hint) { throw NativeHalfMissing(); }
-    internal unsafe static CLonDeviceDef* agw(u first, u last, CLonDeviceDef* dest, cc* al, _Nonscalar_ptr_iterator_tag category) { throw NativeHalfMissing(); }
-    internal unsafe static db._Node* alb(uint count, int hint) { throw NativeHalfMissing(); }
-    internal unsafe static dl._Node* ang(uint count, int hint) { throw NativeHalfMissing(); }
-    internal unsafe static void amf(dn* h) { throw NativeHalfMissing(); }
+    internal unsafe static CLonDeviceDef* agw(LonDeviceDefIterator first, LonDeviceDefIterator last, CLonDeviceDef* dest, LonDeviceDefAllocator* al, _Nonscalar_ptr_iterator_tag category) { throw NativeHalfMissing(); }
+    internal unsafe static PacketListNod._Node* alb(uint count, int hint) { throw NativeHalfMissing(); }
+    internal unsafe static AddressTreeNod._Node* ang(uint count, int hint) { throw NativeHalfMissing(); }
+    internal unsafe static void amf(AddressTreeUncheckedIterator* h) { throw NativeHalfMissing(); }
     internal unsafe static char* ate(uint count, int hint) { throw NativeHalfMissing(); }
-    internal unsafe static fq* aso(fq* h, fq* right, uint position, uint count) { throw NativeHalfMissing(); }
+    internal unsafe static WString* aso(WString* h, WString* right, uint position, uint count) { throw NativeHalfMissing(); }
     internal unsafe static void arr(_Iterator_base12* h, _Iterator_base12* right) { throw NativeHalfMissing(); }
 
     internal unsafe static bool ain(CImportHexDump* h, char* line) { throw NativeHalfMissing(); }

@@ -1,4 +1,5 @@
-// Stand-ins for types that only NativeModule.cs names: the C++ standard library (MSVC STL) types of the native half. They exist so that
+// Stand-ins for types that only NativeModule.cs names: the C++ standard library (MSVC STL) types of the native half and the
+// containers it instantiates (vector of device definitions, list of packets, set of node addresses, wstring). They exist so that
 // NativeModule.cs compiles as it was written; nothing in the library uses them and they hold no data.
 namespace std
 {
@@ -19,4 +20,39 @@ namespace std
     {
         public struct facet { }
     }
+
+    public struct LonDeviceDefVector { }
+    public struct LonDeviceDefVectorVal { }
+    public struct LonDeviceDefIterator { }
+    public struct LonDeviceDefConstIterator { }
+    public struct LonDeviceDefAllocator { }
+
+    public struct PacketList { }
+    public struct PacketListVal { }
+    public struct PacketListNod
+    {
+        public struct _Node { }
+    }
+    public struct PacketListIterator { }
+    public struct PacketListConstIterator { }
+    public struct PacketListUncheckedIterator { }
+    public struct PacketAllocator { }
+    public struct PacketListNodeAllocator { }
+
+    public struct AddressTree { }
+    public struct AddressTreeVal { }
+    public struct AddressTreeNod
+    {
+        public struct _Node { }
+    }
+    public struct AddressTreeTraits { }
+    public struct AddressTreeIterator { }
+    public struct AddressTreeUncheckedIterator { }
+    public struct AddressLess { }
+    public struct AddressAllocator { }
+    public struct AddressTreeNodeAllocator { }
+
+    public struct WString { }
+    public struct WStringVal { }
+    public struct WCharAllocator { }
 }
