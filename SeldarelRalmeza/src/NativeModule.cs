@@ -861,7 +861,7 @@ internal partial class NativeModule
 	{
 		// Copies share the source buffer through its reference count. The characters start 16
 		// bytes after the header, so the stored pointer is header + 16.
-		CStringData* data = aeq((CStringData*)(*(int*)strSrc - 16));
+		CStringData* data = SimpleStringCloneData((CStringData*)(*(int*)strSrc - 16));
 		*(int*)h = (int)((byte*)data + 16);
 		return h;
 	}
@@ -873,7 +873,7 @@ internal partial class NativeModule
 		// A null right-hand string raises E_FAIL instead of being compared.
 		if (psz2 == null)
 		{
-			afu((int)(-2147467259));
+			AtlThrow(-2147467259);
 		}
 		if (StringCompare((char*)(*(int*)str1), psz2) == 0)
 		{
@@ -924,7 +924,7 @@ internal partial class NativeModule
 			}
 			length = (int)(end - pszSrc);
 		}
-		aer((CSimpleString*)h, pszSrc, length);
+		SimpleStringSetString((CSimpleString*)h, pszSrc, length);
 		return h;
 	}
 
@@ -933,7 +933,7 @@ internal partial class NativeModule
 		// Null is rejected with E_FAIL before StringCompare, which would otherwise dereference it.
 		if (psz == null)
 		{
-			afu((int)(-2147467259));
+			AtlThrow(-2147467259);
 		}
 		return StringCompare((char*)(*(int*)h), psz);
 	}
@@ -951,10 +951,10 @@ internal partial class NativeModule
 		{
 			// Only the low 16 bits carry the id once the high bits are known to be zero.
 			id = (ushort)(int)pv;
-			instance = afh(id, 0);
+			instance = FindStringResourceInstance(id, 0);
 			if (instance != null)
 			{
-				aei(h, instance, id);
+				CStringLoadString(h, instance, id);
 			}
 			result = true;
 		}
@@ -966,18 +966,18 @@ internal partial class NativeModule
 	{
 		// The header is found by stepping 16 bytes back from the character pointer.
 		CStringData* data = (CStringData*)(*(int*)strSrc - 16);
-		*(int*)h = (int)((byte*)aeq(data) + 16);
+		*(int*)h = (int)((byte*)SimpleStringCloneData(data) + 16);
 		return h;
 	}
 
 	internal unsafe static int CStringLoadString(CString* h, uint nID)
 	{
-		HINSTANCE__* instance = afh(nID, 0);
+		HINSTANCE__* instance = FindStringResourceInstance(nID, 0);
 		if (instance == null)
 		{
 			return 0;
 		}
-		return aei(h, instance, nID);
+		return CStringLoadString(h, instance, nID);
 	}
 
 	internal unsafe static CSimpleString* SimpleStringAssign(CSimpleString* h, char* pszSrc)
@@ -1000,7 +1000,7 @@ internal partial class NativeModule
 			}
 			length = (int)(end - pszSrc);
 		}
-		aer(h, pszSrc, length);
+		SimpleStringSetString(h, pszSrc, length);
 		return h;
 	}
 
@@ -1009,7 +1009,7 @@ internal partial class NativeModule
 		// A negative minimum length raises invalid-argument before the header is touched.
 		if (nMinBufferLength < 0)
 		{
-			afu((int)(-2147024809));
+			AtlThrow(-2147024809);
 		}
 		CStringData* data = (CStringData*)(*(int*)h - 16);
 		// Rewriting is needed when the buffer is shared (ref count above 1 makes 1 - refs
@@ -1058,7 +1058,7 @@ internal partial class NativeModule
 			}
 			length = (int)(end - pszSrc);
 		}
-		aer(h, pszSrc, length);
+		SimpleStringSetString(h, pszSrc, length);
 	}
 
 	internal unsafe static void CopyChars(char* pchDest, uint nDestLen, char* pchSrc, int nChars)
@@ -1070,7 +1070,7 @@ internal partial class NativeModule
 
 	internal static void ThrowOutOfMemory()
 	{
-		afu((int)(-2147024882));
+		AtlThrow(-2147024882);
 	}
 
 	internal unsafe static char* SimpleStringPrepareWrite(CSimpleString* h, int nLength)
@@ -1078,7 +1078,7 @@ internal partial class NativeModule
 		// Negative lengths are rejected with invalid-argument.
 		if (nLength < 0)
 		{
-			afu((int)(-2147024809));
+			AtlThrow(-2147024809);
 		}
 		CStringData* data = (CStringData*)(*(int*)h - 16);
 		// Same combined test as in SimpleStringGetBuffer: a shared buffer or one shorter than
@@ -1092,7 +1092,7 @@ internal partial class NativeModule
 
 	internal unsafe static HINSTANCE__* FindStringResourceInstance(uint nID)
 	{
-		return afh(nID, 0);
+		return FindStringResourceInstance(nID, 0);
 	}
 
 	internal unsafe static int SafeStringLength(char* psz)
@@ -1129,7 +1129,7 @@ internal partial class NativeModule
 		// see the change.
 		if (*(int*)((IntPtr)data + 12) > 1)
 		{
-			afc(h, nLength);
+			SimpleStringFork(h, nLength);
 		}
 		else
 		{
@@ -1152,7 +1152,7 @@ internal partial class NativeModule
 				{
 					newLength = nLength;
 				}
-				afd(h, newLength);
+				SimpleStringReallocate(h, newLength);
 			}
 		}
 	}
@@ -1182,7 +1182,7 @@ internal partial class NativeModule
 		{
 			return null;
 		}
-		return afm(hInstance, resource, id);
+		return GetStringResourceImage(hInstance, resource, id);
 	}
 
 	internal unsafe static int StringLength(char* pszSrc)
@@ -1209,14 +1209,14 @@ internal partial class NativeModule
 		case 80:
 			break;
 		case 12:
-			afu((int)(-2147024882));
+			AtlThrow(-2147024882);
 			break;
 		case 22:
 		case 34:
-			afu((int)(-2147024809));
+			AtlThrow(-2147024809);
 			break;
 		default:
-			afu((int)(-2147467259));
+			AtlThrow(-2147467259);
 			return 0;
 		}
 		return nError;
@@ -1231,14 +1231,14 @@ internal partial class NativeModule
 		case 80:
 			break;
 		case 12:
-			afu((int)(-2147024882));
+			AtlThrow(-2147024882);
 			break;
 		case 22:
 		case 34:
-			afu((int)(-2147024809));
+			AtlThrow(-2147024809);
 			break;
 		default:
-			afu((int)(-2147467259));
+			AtlThrow(-2147467259);
 			break;
 		}
 	}
@@ -1266,14 +1266,14 @@ internal partial class NativeModule
 		case 80:
 			break;
 		case 12:
-			afu((int)(-2147024882));
+			AtlThrow(-2147024882);
 			break;
 		case 22:
 		case 34:
-			afu((int)(-2147024809));
+			AtlThrow(-2147024809);
 			break;
 		default:
-			afu((int)(-2147467259));
+			AtlThrow(-2147467259);
 			break;
 		}
 	}
@@ -1293,7 +1293,7 @@ internal partial class NativeModule
 		{
 			return null;
 		}
-		return afm(hInstance, resource, id);
+		return GetStringResourceImage(hInstance, resource, id);
 	}
 
 	internal unsafe static void StringDataAddRef(CStringData* h)
@@ -1447,7 +1447,7 @@ internal partial class NativeModule
 
 	internal unsafe static CLonDeviceDef* AllocatorAllocate(LonDeviceDefAllocator* h, uint _Count)
 	{
-		return agj(_Count, 0);
+		return AllocateLonDeviceDefs(_Count, 0);
 	}
 
 	internal unsafe static uint VectorSize(LonDeviceDefVector* h)
@@ -1590,13 +1590,13 @@ internal partial class NativeModule
 	internal unsafe static CLonDeviceDef* UninitializedCopy(LonDeviceDefIterator _First, LonDeviceDefIterator _Last, CLonDeviceDef* _Dest, LonDeviceDefAllocator* _Al)
 	{
 		_Nonscalar_ptr_iterator_tag category = default(_Nonscalar_ptr_iterator_tag);
-		return agw(_First, _Last, _Dest, _Al, category);
+		return UninitializedCopy(_First, _Last, _Dest, _Al, category);
 	}
 
 	internal unsafe static CLonDeviceDef* VectorUninitializedCopy(LonDeviceDefVector* h, LonDeviceDefIterator _First, LonDeviceDefIterator _Last, CLonDeviceDef* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag category = default(_Nonscalar_ptr_iterator_tag);
-		return agw(_First, _Last, _Ptr, (LonDeviceDefAllocator*)((byte*)h + 12), category);
+		return UninitializedCopy(_First, _Last, _Ptr, (LonDeviceDefAllocator*)((byte*)h + 12), category);
 	}
 
 	internal unsafe static LonDeviceDefIterator* VectorEnd(LonDeviceDefVector* h, LonDeviceDefIterator* s)
@@ -1758,7 +1758,7 @@ internal partial class NativeModule
 
 	internal unsafe static CString* CStringAssign(CString* h, CString* strSrc)
 	{
-		aej((CSimpleString*)h, (CSimpleString*)strSrc);
+		SimpleStringAssign((CSimpleString*)h, (CSimpleString*)strSrc);
 		return h;
 	}
 
@@ -1783,11 +1783,11 @@ internal partial class NativeModule
 	internal unsafe static CGSLonPacket* ImportHexDumpParseLine(CImportHexDump* h, char* strLine)
 	{
 		// A line that fails to parse yields null rather than a packet.
-		if (!ain(h, strLine))
+		if (!ImportHexDumpReadLine(h, strLine))
 		{
 			return null;
 		}
-		return aio(h);
+		return ImportHexDumpNewPacket(h);
 	}
 
 	internal unsafe static void ImportHexDumpCopyData(CImportHexDump* h, CImportHexDump* data)
@@ -1843,7 +1843,7 @@ internal partial class NativeModule
 			}
 			length = (int)(end - pszSrc);
 		}
-		akj((CSimpleString*)h, pszSrc, length);
+		SimpleStringSetStringAlt((CSimpleString*)h, pszSrc, length);
 		return h;
 	}
 
@@ -1867,7 +1867,7 @@ internal partial class NativeModule
 	internal unsafe static CString* CStringTrim(CString* h, char* pszTargets)
 	{
 		// Trims the right side first, then the left, with the same target set.
-		return ajt(CStringTrimRight(h, pszTargets), pszTargets);
+		return CStringTrimLeft(CStringTrimRight(h, pszTargets), pszTargets);
 	}
 
 	internal unsafe static uint ListSize(PacketList* h)
@@ -1889,7 +1889,7 @@ internal partial class NativeModule
 
 	internal unsafe static CString* CStringConstruct(CString* h, char* pch, int nLength, IAtlStringMgr* pStringMgr)
 	{
-		aee((CSimpleString*)h, pch, nLength, pStringMgr);
+		SimpleStringConstruct((CSimpleString*)h, pch, nLength, pStringMgr);
 		return h;
 	}
 
@@ -1925,7 +1925,7 @@ internal partial class NativeModule
 				{
 					// Truncate at the run start. For example, "ab  " with target " " keeps length
 					// 2.
-					akl((CSimpleString*)h, (int)(trailing - (char*)(*(int*)h)));
+					SimpleStringTruncate((CSimpleString*)h, (int)(trailing - (char*)(*(int*)h)));
 				}
 			}
 			return h;
@@ -1953,7 +1953,7 @@ internal partial class NativeModule
 			}
 			length = (int)(end - pszSrc);
 		}
-		akj(h, pszSrc, length);
+		SimpleStringSetStringAlt(h, pszSrc, length);
 		return h;
 	}
 
@@ -2036,7 +2036,7 @@ internal partial class NativeModule
 			}
 			length = (int)(end - pszSrc);
 		}
-		akj(h, pszSrc, length);
+		SimpleStringSetStringAlt(h, pszSrc, length);
 	}
 
 	internal unsafe static CGSLonPacket** ListNodeValue(PacketListNod._Node* _Pnode)
@@ -2051,7 +2051,7 @@ internal partial class NativeModule
 
 	internal unsafe static PacketListNod._Node* AllocatorAllocate(PacketListNodeAllocator* h, uint _Count)
 	{
-		return alb(_Count, 0);
+		return AllocatePacketListNodes(_Count, 0);
 	}
 
 	internal unsafe static PacketListConstIterator* ListConstIteratorConstruct(PacketListConstIterator* h, PacketListNod._Node* _Pnode, PacketListVal* _Plist)
@@ -2103,7 +2103,7 @@ internal partial class NativeModule
 		}
 		else
 		{
-			afu((int)(-2147024362));
+			AtlThrow(-2147024362);
 		}
 		return result;
 	}
@@ -2250,14 +2250,14 @@ internal partial class NativeModule
 		case 80:
 			break;
 		case 12:
-			afu((int)(-2147024882));
+			AtlThrow(-2147024882);
 			break;
 		case 22:
 		case 34:
-			afu((int)(-2147024809));
+			AtlThrow(-2147024809);
 			break;
 		default:
-			afu((int)(-2147467259));
+			AtlThrow(-2147467259);
 			break;
 		}
 	}
@@ -2279,7 +2279,7 @@ internal partial class NativeModule
 
 	internal unsafe static void* ScalarDelete(CImportHexDumpEx* h, uint s)
 	{
-		air(h);
+		ImportHexDumpExDestroy(h);
 		// Bit 0 selects destroy plus free. Clear means destroy only.
 		if ((s & 1) != 0)
 		{
@@ -2307,7 +2307,7 @@ internal partial class NativeModule
 
 	internal unsafe static AddressTreeIterator* TreeIteratorIncrement(AddressTreeIterator* h)
 	{
-		amf((AddressTreeUncheckedIterator*)h);
+		TreeUncheckedIteratorIncrement((AddressTreeUncheckedIterator*)h);
 		return h;
 	}
 
@@ -2400,7 +2400,7 @@ internal partial class NativeModule
 
 	internal unsafe static AddressTreeNod._Node* AllocatorAllocate(AddressTreeNodeAllocator* h, uint _Count)
 	{
-		return ang(_Count, 0);
+		return AllocateAddressTreeNodes(_Count, 0);
 	}
 
 	internal unsafe static void TreeErase(AddressTree* h, AddressTreeNod._Node* _Rootnode)
@@ -2707,7 +2707,7 @@ internal partial class NativeModule
 		// out-of-memory. A null source legitimately yields null.
 		if (*(int*)src != 0 && copy == null)
 		{
-			afu((int)(-2147024882));
+			AtlThrow(-2147024882);
 		}
 		return h;
 	}
@@ -2737,7 +2737,7 @@ internal partial class NativeModule
 		{
 			*(short*)h = 10;
 			*(int*)((byte*)h + 8) = hr;
-			afu(hr);
+			AtlThrow(hr);
 		}
 		return h;
 	}
@@ -2754,7 +2754,7 @@ internal partial class NativeModule
 		{
 			*(short*)h = 10;
 			*(int*)((byte*)h + 8) = hr;
-			afu(hr);
+			AtlThrow(hr);
 		}
 	}
 
@@ -2788,7 +2788,7 @@ internal partial class NativeModule
 
 	internal unsafe static void RegisterReleaseManagedClassFactories()
 	{
-		_atexit_m((delegate*<void>)(&ari));
+		_atexit_m((delegate*<void>)(&ReleaseManagedClassFactories));
 	}
 
 	[SpecialName]
@@ -2846,7 +2846,7 @@ internal partial class NativeModule
 	{
 		*(int*)h = 0;
 		*(int*)((byte*)h + 4) = 0;
-		arr(h, _Right);
+		IteratorBaseAssign(h, _Right);
 		return h;
 	}
 
@@ -2891,7 +2891,7 @@ internal partial class NativeModule
 		*(int*)((byte*)h + 20) = 7;
 		*(int*)((byte*)h + 16) = 0;
 		*(short*)h = 0;
-		aso(h, _Right, 0u, uint.MaxValue);
+		WStringAssign(h, _Right, 0u, uint.MaxValue);
 		return h;
 	}
 
@@ -2963,7 +2963,7 @@ internal partial class NativeModule
 
 	internal unsafe static char* AllocatorAllocate(WCharAllocator* h, uint _Count)
 	{
-		return ate(_Count, 0);
+		return AllocateChars(_Count, 0);
 	}
 
 	internal unsafe static uint AllocatorMaxSize(WCharAllocator* h)
@@ -3091,7 +3091,7 @@ internal partial class NativeModule
 		int result;
 		// Initialization is needed once per app domain, unless the default-domain native start-up
 		// has already run.
-		if ((atr() && !abv) || (ats() && !abx && __native_startup_state == __enative_startup_state.__uninitialized))
+		if ((HasPerProcess() && !defaultDomainInitializedPerProcess) || (HasNative() && !defaultDomainInitializedNative && __native_startup_state == __enative_startup_state.__uninitialized))
 		{
 			result = 1;
 		}
@@ -3105,7 +3105,7 @@ internal partial class NativeModule
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool NeedsUninitialization()
 	{
-		return abw;
+		return defaultDomainNeedsUninitialization;
 	}
 
 	internal static void ResetInitialized()
@@ -3148,7 +3148,7 @@ internal partial class NativeModule
 	{
 		// The message is set before the step, so a failure reports this stage.
 		GcRootAssign((GcRoot*)h, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		atv();
+		InitializeDefaultAppDomainCore();
 	}
 
 	[DebuggerStepThrough]
@@ -3169,14 +3169,14 @@ internal partial class NativeModule
 	internal unsafe static int UninitializeDefaultDomain(void* cookie)
 	{
 		_exit_callback();
-		abv = false;
-		if (acg)
+		defaultDomainInitializedPerProcess = false;
+		if (defaultDomainStartedNative)
 		{
 			_cexit();
 			__native_startup_state = __enative_startup_state.__uninitialized;
-			acg = false;
+			defaultDomainStartedNative = false;
 		}
-		abx = false;
+		defaultDomainInitializedNative = false;
 		return 0;
 	}
 
@@ -3191,11 +3191,11 @@ internal partial class NativeModule
 		{
 			// The shared count is read before this domain's exit callbacks run. Only the last
 			// domain to leave runs the process-wide teardown.
-			bool lastReference = Interlocked.Decrement(ref aby) == 0;
+			bool lastReference = Interlocked.Decrement(ref domainCount) == 0;
 			UninitializeAppDomain();
 			if (lastReference)
 			{
-				aum();
+				UninitializeProcess();
 			}
 		}
 	}
@@ -3209,11 +3209,11 @@ internal partial class NativeModule
 		{
 			// Undoes the increment made in Initialize. Any failure during the undo is wrapped
 			// together with the original load error.
-			bool lastReference = Interlocked.Decrement(ref aby) == 0;
+			bool lastReference = Interlocked.Decrement(ref domainCount) == 0;
 			UninitializeAppDomain();
 			if (lastReference)
 			{
-				aum();
+				UninitializeProcess();
 			}
 		}
 		catch (Exception ex)
@@ -3254,10 +3254,10 @@ internal partial class NativeModule
 			}
 			finally
 			{
-				Interlocked.Increment(ref aby);
+				Interlocked.Increment(ref domainCount);
 				incremented = true;
 			}
-			auj(h);
+			InitializeStages(h);
 		}
 		catch (Exception ex)
 		{
@@ -3328,9 +3328,9 @@ internal partial class NativeModule
 	[SecurityCritical]
 	internal unsafe static void SetLockObject(object value)
 	{
-		// The old handle is cleared before auz stores the new object's handle.
+		// The old handle is cleared before SetLockHandle stores the new object's handle.
 		lockHandle = null;
-		auz(value);
+		SetLockHandle(value);
 	}
 
 	[DebuggerStepThrough]
@@ -3339,7 +3339,7 @@ internal partial class NativeModule
 	internal static bool IsLockInitialized()
 	{
 		int result;
-		if (ava() != null)
+		if (GetLockObject() != null)
 		{
 			result = 1;
 		}
@@ -3372,7 +3372,7 @@ internal partial class NativeModule
 		// The last reference releases the lock object, so a later AddLockRef starts fresh.
 		if (lockCount == 0)
 		{
-			avb();
+			ReleaseLockObject();
 		}
 	}
 
@@ -3380,14 +3380,14 @@ internal partial class NativeModule
 	[SecurityCritical]
 	internal static void EnterLock()
 	{
-		Monitor.Enter(ava());
+		Monitor.Enter(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void ExitLock()
 	{
-		Monitor.Exit(ava());
+		Monitor.Exit(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
@@ -3520,9 +3520,9 @@ internal partial class NativeModule
 			// 128 bytes give 32 four-byte entries, which matches the size set below. Begin and end
 			// start equal, encoded, for an empty list.
 			IntPtr block = Marshal.AllocHGlobal(128);
-			acl = (delegate*<void>*)EncodePointer(block.ToPointer());
-			acm = acl;
-			ack = 32u;
+			__onexitbegin_m = (delegate*<void>*)EncodePointer(block.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32u;
 			result = 1;
 		}
 		return result;
