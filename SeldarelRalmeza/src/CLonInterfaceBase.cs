@@ -88,10 +88,9 @@ namespace Seldarel.Ralmeza
         {
             // A null neuron is passed on as a null native pointer, and the native call decides
             // what that means.
-            CNeuron pCNeuron = neuron;
             CNeuronBase* theNeuron;
-            if (null != pCNeuron)
-                theNeuron = pCNeuron.m_pNeuronBase;
+            if (null != neuron)
+                theNeuron = neuron.m_pNeuronBase;
             else
                 theNeuron = null;
             return GSLonInterfaceExWrapper.ClearStatus(m_pNI, theNeuron);
@@ -103,10 +102,9 @@ namespace Seldarel.Ralmeza
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool Reset(CNeuron neuron)
         {
-            CNeuron pCNeuron = neuron;
             CNeuronBase* theNeuron;
-            if (null != pCNeuron)
-                theNeuron = pCNeuron.m_pNeuronBase;
+            if (null != neuron)
+                theNeuron = neuron.m_pNeuronBase;
             else
                 theNeuron = null;
             // Always a soft reset; no other reset mode is offered here.
@@ -119,10 +117,9 @@ namespace Seldarel.Ralmeza
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SetNodeState(CNeuron neuron, NodeStateEnum state)
         {
-            CNeuron pCNeuron = neuron;
             CNeuronBase* theNeuron;
-            if (null != pCNeuron)
-                theNeuron = pCNeuron.m_pNeuronBase;
+            if (null != neuron)
+                theNeuron = neuron.m_pNeuronBase;
             else
                 theNeuron = null;
             // Cast directly, so NodeStateEnum values must equal the native node-state values.

@@ -31,8 +31,7 @@ namespace Seldarel.Ralmeza
         {
             get
             {
-                CNvBase* pnv = m_pNvBase;
-                return *(Int16*)pnv;
+                return *(Int16*)m_pNvBase;
             }
         }
 
@@ -40,9 +39,8 @@ namespace Seldarel.Ralmeza
         {
             get
             {
-                CNvBase* nvb = m_pNvBase;
                 // Byte 8 of the native variable record holds the standard type code.
-                return *((Byte*)nvb + 8);
+                return *((Byte*)m_pNvBase + 8);
             }
         }
 
@@ -59,10 +57,9 @@ namespace Seldarel.Ralmeza
         {
             get
             {
-                CNvBase* nvb = m_pNvBase;
                 // Combines the low six bits of byte 2 with byte 3, giving a 14-bit selector. For
                 // example, bytes 0xC1 0x23 give 0x0123.
-                return (UInt16)(*((Byte*)nvb + 2) << 8 & 0x3f00 | *((Byte*)nvb + 3));
+                return (UInt16)(*((Byte*)m_pNvBase + 2) << 8 & 0x3f00 | *((Byte*)m_pNvBase + 3));
             }
 
         }

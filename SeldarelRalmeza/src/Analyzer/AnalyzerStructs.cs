@@ -15,10 +15,9 @@ namespace Seldarel.Ralmeza.Analyzer
 
         unsafe private void DisposeCPP()
         {
-            LPDUHeader* lPDUHeader = m_pLPDUHeader;
-            if (lPDUHeader != null)
+            if (m_pLPDUHeader != null)
             {
-                GSLonInterfaceExWrapper.Delete(lPDUHeader);
+                GSLonInterfaceExWrapper.Delete(m_pLPDUHeader);
                 m_pLPDUHeader = null;
             }
         }
@@ -30,9 +29,8 @@ namespace Seldarel.Ralmeza.Analyzer
         {
             get 
             {
-                LPDUHeader* lPDUHeader = m_pLPDUHeader;
-                if (lPDUHeader != null)
-                    return (*(Byte*)lPDUHeader & 128) == 0 ? false : true;
+                if (m_pLPDUHeader != null)
+                    return (*(Byte*)m_pLPDUHeader & 128) != 0;
                 else
                     throw new InvalidOperationException();
             }
@@ -42,9 +40,8 @@ namespace Seldarel.Ralmeza.Analyzer
         {
             get 
             {
-                LPDUHeader* lPDUHeader = m_pLPDUHeader;
-                if (lPDUHeader != null)
-                    return (*(Byte*)lPDUHeader & 64) == 0 ? false : true;
+                if (m_pLPDUHeader != null)
+                    return (*(Byte*)m_pLPDUHeader & 64) != 0;
                 else
                     throw new InvalidOperationException();
             }
@@ -54,9 +51,8 @@ namespace Seldarel.Ralmeza.Analyzer
         {
             get
             {
-                LPDUHeader* lPDUHeader = m_pLPDUHeader;
-                if(lPDUHeader != null)
-                    return (Int16)(*(Byte*)lPDUHeader & 0x3F);
+                if(m_pLPDUHeader != null)
+                    return (Int16)(*(Byte*)m_pLPDUHeader & 0x3F);
                 else
                     throw new InvalidOperationException();
             }
@@ -91,10 +87,9 @@ namespace Seldarel.Ralmeza.Analyzer
 
         unsafe private void DisposeCPP()
         {
-            NPDU1* nPDU = m_pNPDU;
-            if (nPDU != null)
+            if (m_pNPDU != null)
             {
-                GSLonInterfaceExWrapper.Delete(nPDU);
+                GSLonInterfaceExWrapper.Delete(m_pNPDU);
                 m_pNPDU = null;
             }
         }
@@ -103,9 +98,8 @@ namespace Seldarel.Ralmeza.Analyzer
         {
             get
             {
-                NPDU1* nPDU = m_pNPDU;
-                if (nPDU != null)
-                    return (Int16)((*(Byte*)nPDU & 0xc0) >> 6);
+                if (m_pNPDU != null)
+                    return (Int16)((*(Byte*)m_pNPDU & 0xc0) >> 6);
                 else 
                     throw new InvalidOperationException();
             }
@@ -114,9 +108,8 @@ namespace Seldarel.Ralmeza.Analyzer
         {
             get
             {
-                NPDU1* nPDU = m_pNPDU;
-                if (nPDU != null)
-                    return (PDUFormatEnum)((*(Byte*)nPDU >> 4) & 3);
+                if (m_pNPDU != null)
+                    return (PDUFormatEnum)((*(Byte*)m_pNPDU >> 4) & 3);
                 else
                     throw new InvalidOperationException();
             }
@@ -165,13 +158,10 @@ namespace Seldarel.Ralmeza.Analyzer
 
         unsafe private void DisposeCPP()
         {
-            CGSLonPacket* t_deleteptr;
-            CGSLonPacket* pPacket = m_pPacket;
-            if (pPacket != null)
+            if (m_pPacket != null)
             {
-                t_deleteptr = pPacket;
-                GSLonInterfaceExWrapper.Detach(t_deleteptr);
-                GSLonInterfaceExWrapper.Delete(t_deleteptr);
+                GSLonInterfaceExWrapper.Detach(m_pPacket);
+                GSLonInterfaceExWrapper.Delete(m_pPacket);
                 m_pPacket = null;
             }
         }
@@ -318,10 +308,9 @@ namespace Seldarel.Ralmeza.Analyzer
 
         unsafe private void DisposeCPP()
         {
-            TSTATUS2* tSTATUS2 = m_pStatus;
-            if (tSTATUS2 != null)
+            if (m_pStatus != null)
             {
-                GSLonInterfaceExWrapper.Delete(tSTATUS2);
+                GSLonInterfaceExWrapper.Delete(m_pStatus);
                 m_pStatus = null;
             }
         }
@@ -330,21 +319,21 @@ namespace Seldarel.Ralmeza.Analyzer
         {
             get
             {
-                return (int)m_pStatus->wRxCount;
+                return m_pStatus->wRxCount;
             }
         }
         unsafe public int TriggeredPacketsCount
         {
             get
             {
-                return (int)m_pStatus->wTxCount;
+                return m_pStatus->wTxCount;
             }
         }
         unsafe public int FiltersCount
         {
             get
             {
-                return (int)m_pStatus->byMaxFilters;
+                return m_pStatus->byMaxFilters;
             }
         }
 

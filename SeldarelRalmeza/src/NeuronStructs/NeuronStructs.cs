@@ -57,7 +57,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             byte myIndex;
             myIndex = (byte)(flags2 == 0x40 ? 1 : 0);
 
-            byte myTimes = (byte)(flags & (byte)0x3);
+            byte myTimes = (byte)(flags & 0x3);
 
             return String.Format("IndexTimes_8: {0}, DomainIndex: {1}, GroupOrSubnet: {2}",
                 myTimes, myIndex, strWhich);
@@ -78,7 +78,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
         public unsafe bool GroupOrSubnet
         {
             // True means group, false means subnet, matching the text in ToString.
-            get { return (*((byte*)m_request + 1) & 0x80) == 0 ? false : true; }
+            get { return (*((byte*)m_request + 1) & 0x80) != 0; }
         }
 
         #region Private members
@@ -151,7 +151,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             byte myIndex;
             myIndex = (byte)(flags2 == 0x40 ? 1 : 0);
 
-            byte myTimes = (byte)(flags & (byte)0x3);
+            byte myTimes = (byte)(flags & 0x3);
 
             return String.Format("IndexTimes_8: {0}, DomainIndex: {1}, GroupOrSubnet: {2}",
                 myTimes, myIndex, strWhich);
@@ -169,7 +169,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
         public unsafe bool GroupOrSubnet
         {
-            get { return (*((byte*)m_request + 1) & 0x80) == 0 ? false : true; }
+            get { return (*((byte*)m_request + 1) & 0x80) != 0; }
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             byte myIndex;
             myIndex = (byte)(flags2 == 0x40 ? 1 : 0);
 
-            byte myTimes = (byte)(flags & (byte)0x3);
+            byte myTimes = (byte)(flags & 0x3);
 
             return String.Format("IndexTimes_8: {0}, DomainIndex: {1}, GroupOrSubnet: {2}, RamOrEeprom: {3}",
                 myTimes, myIndex, strWhich, strRamOrEeprom);
@@ -283,7 +283,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
         public unsafe bool GroupOrSubnet
         {
-            get { return (*((byte*)m_request + 1) & 0x80) == 0 ? false : true; }
+            get { return (*((byte*)m_request + 1) & 0x80) != 0; }
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
         /// </summary>
         public unsafe bool RamOrEeprom
         {
-            get { return (*((byte*)m_request + 1) & 0x20) == 0 ? false : true; }
+            get { return (*((byte*)m_request + 1) & 0x20) != 0; }
         }
 
 
@@ -377,7 +377,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
         public unsafe bool RamOrEeprom
         {
-            get { return (*((byte*)m_request + 1) & 0x01) == 0 ? false : true; }
+            get { return (*((byte*)m_request + 1) & 0x01) != 0; }
         }
 
         #region Private members
@@ -460,7 +460,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
 
         public unsafe bool RamOrEeprom
         {
-            get { return (*((byte*)m_request + 1) & 0x01) == 0 ? false : true; }
+            get { return (*((byte*)m_request + 1) & 0x01) != 0; }
         }
 
         #region Private members
