@@ -869,21 +869,12 @@ internal partial class NativeModule
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool CStringNotEquals(CString* str1, char* psz2)
 	{
-		int num;
 		// A null right-hand string raises E_FAIL instead of being compared.
 		if (psz2 == null)
 		{
 			AtlThrow(-2147467259);
 		}
-		if (StringCompare((char*)(*(int*)str1), psz2) == 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		return (byte)num != 0;
+		return StringCompare((char*)(*(int*)str1), psz2) != 0;
 	}
 
 	internal unsafe static char* SimpleStringToPointer(CSimpleString* h)
@@ -2352,7 +2343,7 @@ internal partial class NativeModule
 	internal unsafe static sbyte* TreeNodeIsNil(AddressTreeNod._Node* _Pnode)
 	{
 		// +18 is the color and +19 the nil flag, right after the links and the 2-byte value.
-		return (sbyte*)((IntPtr)(void*)_Pnode + 19);
+		return (sbyte*)((IntPtr)_Pnode + 19);
 	}
 
 	internal unsafe static AddressTreeNod._Node** TreeLeft(AddressTreeNod._Node* _Pnode)
@@ -2389,7 +2380,7 @@ internal partial class NativeModule
 
 	internal unsafe static sbyte* TreeNodeColor(AddressTreeNod._Node* _Pnode)
 	{
-		return (sbyte*)((IntPtr)(void*)_Pnode + 18);
+		return (sbyte*)((IntPtr)_Pnode + 18);
 	}
 
 	internal unsafe static AddressTreeNod* TreeValConstruct(AddressTreeNod* h, AddressLess* _Parg, AddressAllocator* _Al)
@@ -2407,7 +2398,7 @@ internal partial class NativeModule
 	{
 		AddressTreeNod._Node* node = _Rootnode;
 		// Byte 19 marks the sentinel nil node, which ends every branch and is never freed here.
-		if (*(sbyte*)((IntPtr)(void*)_Rootnode + 19) == 0)
+		if (*(sbyte*)((IntPtr)_Rootnode + 19) == 0)
 		{
 			do
 			{
@@ -2420,7 +2411,7 @@ internal partial class NativeModule
 				delete(_Rootnode);
 				_Rootnode = node;
 			}
-			while (*(sbyte*)((IntPtr)(void*)node + 19) == 0);
+			while (*(sbyte*)((IntPtr)node + 19) == 0);
 		}
 	}
 
@@ -2974,18 +2965,9 @@ internal partial class NativeModule
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInDllMain()
 	{
-		int result;
 		// uint.MaxValue means no DllMain call is running. Any other value is the reason code of
 		// the current call.
-		if (__native_dllmain_reason == uint.MaxValue)
-		{
-			result = 0;
-		}
-		else
-		{
-			result = 1;
-		}
-		return (byte)result != 0;
+		return __native_dllmain_reason != uint.MaxValue;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3003,44 +2985,17 @@ internal partial class NativeModule
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInVcclrit()
 	{
-		int result;
-		if (__native_vcclrit_reason == uint.MaxValue)
-		{
-			result = 0;
-		}
-		else
-		{
-			result = 1;
-		}
-		return (byte)result != 0;
+		return __native_vcclrit_reason != uint.MaxValue;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsSafeForManagedCode()
 	{
-		int inDllMain;
 		if (__native_dllmain_reason == uint.MaxValue)
-		{
-			inDllMain = 0;
-		}
-		else
-		{
-			inDllMain = 1;
-		}
-		if ((byte)inDllMain == 0)
 		{
 			return true;
 		}
-		int inVcclrit;
-		if (__native_vcclrit_reason == uint.MaxValue)
-		{
-			inVcclrit = 0;
-		}
-		else
-		{
-			inVcclrit = 1;
-		}
-		if ((byte)inVcclrit != 0)
+		if (__native_vcclrit_reason != uint.MaxValue)
 		{
 			return true;
 		}
@@ -3088,18 +3043,9 @@ internal partial class NativeModule
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool NeedsInitialization()
 	{
-		int result;
 		// Initialization is needed once per app domain, unless the default-domain native start-up
 		// has already run.
-		if ((HasPerProcess() && !defaultDomainInitializedPerProcess) || (HasNative() && !defaultDomainInitializedNative && __native_startup_state == __enative_startup_state.__uninitialized))
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return (HasPerProcess() && !defaultDomainInitializedPerProcess) || (HasNative() && !defaultDomainInitializedNative && __native_startup_state == __enative_startup_state.__uninitialized);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3338,16 +3284,7 @@ internal partial class NativeModule
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsLockInitialized()
 	{
-		int result;
-		if (GetLockObject() != null)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return GetLockObject() != null;
 	}
 
 	[DebuggerStepThrough]
