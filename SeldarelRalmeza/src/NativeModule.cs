@@ -692,7 +692,7 @@ internal partial class NativeModule
 		return *(byte*)((IntPtr)h + 12);
 	}
 
-	internal unsafe static void DecodeMgmtMsgDestroy(CDecodeMwMgmtMsg* h)
+	internal unsafe static void DecodeMgmtMsgDestroy(CDecodeNwMgmtMsg* h)
 	{
 		// The message object begins with its CValueBin, so destroying that buffer is the whole
 		// teardown.
@@ -700,19 +700,19 @@ internal partial class NativeModule
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsMgmtMsgValid(CDecodeMwMgmtMsg* h)
+	internal unsafe static bool IsMgmtMsgValid(CDecodeNwMgmtMsg* h)
 	{
 		return *(sbyte*)((IntPtr)h + 21) != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsMgmtMsgExtended(CDecodeMwMgmtMsg* h)
+	internal unsafe static bool IsMgmtMsgExtended(CDecodeNwMgmtMsg* h)
 	{
 		return *(sbyte*)((IntPtr)h + 22) != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsEscapeMessage(CDecodeMwMgmtMsg* h)
+	internal unsafe static bool IsEscapeMessage(CDecodeNwMgmtMsg* h)
 	{
 		if (*(int*)h != 0)
 		{
@@ -723,7 +723,7 @@ internal partial class NativeModule
 		return false;
 	}
 
-	internal unsafe static void MapMgmtMsgCode(CDecodeMwMgmtMsg* h)
+	internal unsafe static void MapMgmtMsgCode(CDecodeNwMgmtMsg* h)
 	{
 		// Offset 20 holds the code, 21 the valid flag and 22 the extended flag. Codes without a
 		// case, for example 0, 31, 32 and anything above 62, leave all three bytes untouched.
@@ -851,7 +851,7 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static byte GetMgmtMsgCode(CDecodeMwMgmtMsg* h)
+	internal unsafe static byte GetMgmtMsgCode(CDecodeNwMgmtMsg* h)
 	{
 		return *(byte*)((IntPtr)h + 20);
 	}

@@ -35,7 +35,7 @@ namespace Seldarel.Ralmeza.Analyzer
             if (m_bResponse)
             {
                 // A response code is mapped back to the request it answers.
-                CDecodeMwMgmtMsg decode = new CDecodeMwMgmtMsg { m_nCode = m_code };
+                CDecodeNwMgmtMsg decode = new CDecodeNwMgmtMsg { m_nCode = m_code };
                 decode.m_Msg.m_nLength = apdu.Length - start;
                 NativeModule.MapMgmtMsgCode(&decode);
                 m_code = NativeModule.IsMgmtMsgValid(&decode) ? NativeModule.GetMgmtMsgCode(&decode) : (byte)0;

@@ -140,7 +140,7 @@ public struct CGSLonInterfaceEx
 /// A management message being decoded: the APDU at +0, its code at +20, valid +21, success +22.
 /// </summary>
 [StructLayout(LayoutKind.Explicit, Size = 24)]
-public struct CDecodeMwMgmtMsg
+public struct CDecodeNwMgmtMsg
 {
     [FieldOffset(0)] public CValueBin m_Msg;
     [FieldOffset(20)] public byte m_nCode;

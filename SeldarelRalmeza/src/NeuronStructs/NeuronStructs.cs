@@ -433,19 +433,19 @@ namespace Seldarel.Ralmeza.NeuronStructs
         /// <returns>String that represents the current CRtrSubnetFwdRequest.</returns>
         public override unsafe String ToString()
         {
-            String strRamOrEeprom2;
+            String strRamOrEeprom;
             byte flags = *((byte*)m_request + 1);
             if ((flags & 0x01) == 0)
-                strRamOrEeprom2 = "EEPROM";
+                strRamOrEeprom = "EEPROM";
             else
-                strRamOrEeprom2 = "RAM";
+                strRamOrEeprom = "RAM";
 
             byte index;
             byte flags2 = (byte)(flags & 0x40);
             index = (byte)(flags2 == 0x40 ? 1 : 0);
 
             return String.Format("Subnet: {0}, DomainIndex: {1}, RamOrEeprom: {2}",
-                *((byte*)m_request + 2), index, strRamOrEeprom2);
+                *((byte*)m_request + 2), index, strRamOrEeprom);
         }
 
         public unsafe byte Subnet
