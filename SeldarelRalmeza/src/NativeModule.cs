@@ -517,7 +517,7 @@ internal partial class NativeModule
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe bool FindNodes(CGSLonInterface* p0, short p1, dg* p2, byte p3);
+	internal static extern unsafe bool FindNodes(CGSLonInterface* p0, short p1, NodeList* p2, byte p3);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[return: MarshalAs(UnmanagedType.U1)]

@@ -1,5 +1,6 @@
 // Stand-ins for types that only NativeModule.cs names: Windows SDK types, the native half's own classes that the managed side never calls, the
-// gcroot that holds the start-up message, and the decompiler-named types whose use shows nothing more (bs, dg, fe, hm). They exist so that
+// gcroot that holds the start-up message, the list that FindNodes fills, and the types whose use shows only a trivial destructor or
+// assignment, so that nothing tells their meaning (bs, fe, hm). They exist so that
 // NativeModule.cs compiles as it was written; nothing in the library uses them and they hold no data.
 public struct HINSTANCE__ { }
 public struct HRSRC__ { }
@@ -30,6 +31,6 @@ public struct NodeAddress { }
 public struct LdvDriverWrapper { }
 public struct GcRoot { }
 public struct bs { }
-public struct dg { }
+public struct NodeList { }
 public struct fe { }
 public struct hm { }
