@@ -1469,7 +1469,7 @@ internal partial class NativeModule
 		return *(int*)h != *(int*)_Right;
 	}
 
-	internal unsafe static void* @new(uint __unnamed000, void* _Where)
+	internal unsafe static void* @new(uint size, void* _Where)
 	{
 		return _Where;
 	}
@@ -1574,8 +1574,7 @@ internal partial class NativeModule
 
 	internal unsafe static _Nonscalar_ptr_iterator_tag PtrCategory(LonDeviceDefIterator* h, CLonDeviceDef** s)
 	{
-		_Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
-		return result;
+		return default(_Nonscalar_ptr_iterator_tag);
 	}
 
 	internal unsafe static CLonDeviceDef* UninitializedCopy(LonDeviceDefIterator _First, LonDeviceDefIterator _Last, CLonDeviceDef* _Dest, LonDeviceDefAllocator* _Al)
@@ -1642,7 +1641,7 @@ internal partial class NativeModule
 		LonDeviceDefDestroy(_Pdest);
 	}
 
-	internal unsafe static void DestroyRange(CLonDeviceDef* _First, CLonDeviceDef* _Last, LonDeviceDefAllocator* _Al, _Nonscalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void DestroyRange(CLonDeviceDef* _First, CLonDeviceDef* _Last, LonDeviceDefAllocator* _Al, _Nonscalar_ptr_iterator_tag tag)
 	{
 		if (_First != _Last)
 		{
@@ -1659,8 +1658,7 @@ internal partial class NativeModule
 
 	internal unsafe static _Nonscalar_ptr_iterator_tag PtrCategory(CLonDeviceDef* h, CLonDeviceDef* s)
 	{
-		_Nonscalar_ptr_iterator_tag result = default(_Nonscalar_ptr_iterator_tag);
-		return result;
+		return default(_Nonscalar_ptr_iterator_tag);
 	}
 
 	internal unsafe static void DestroyRange(CLonDeviceDef* _First, CLonDeviceDef* _Last, LonDeviceDefAllocator* _Al)
@@ -1693,7 +1691,7 @@ internal partial class NativeModule
 		}
 	}
 
-	internal unsafe static void AllocatorDeallocate(LonDeviceDefAllocator* h, CLonDeviceDef* _Ptr, uint __unnamed001)
+	internal unsafe static void AllocatorDeallocate(LonDeviceDefAllocator* h, CLonDeviceDef* _Ptr, uint count)
 	{
 		delete(_Ptr);
 	}
@@ -1980,7 +1978,7 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static void AllocatorDeallocate(PacketListNodeAllocator* h, PacketListNod._Node* _Ptr, uint __unnamed001)
+	internal unsafe static void AllocatorDeallocate(PacketListNodeAllocator* h, PacketListNod._Node* _Ptr, uint count)
 	{
 		delete(_Ptr);
 	}
@@ -2367,7 +2365,7 @@ internal partial class NativeModule
 		return h;
 	}
 
-	internal unsafe static void AllocatorDeallocate(AddressTreeNodeAllocator* h, AddressTreeNod._Node* _Ptr, uint __unnamed001)
+	internal unsafe static void AllocatorDeallocate(AddressTreeNodeAllocator* h, AddressTreeNod._Node* _Ptr, uint count)
 	{
 		delete(_Ptr);
 	}
@@ -2942,7 +2940,7 @@ internal partial class NativeModule
 		*(short*)(buffer + _Newsize) = 0;
 	}
 
-	internal unsafe static void AllocatorDeallocate(WCharAllocator* h, char* _Ptr, uint __unnamed001)
+	internal unsafe static void AllocatorDeallocate(WCharAllocator* h, char* _Ptr, uint count)
 	{
 		delete(_Ptr);
 	}

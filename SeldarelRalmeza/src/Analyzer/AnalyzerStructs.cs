@@ -180,7 +180,7 @@ namespace Seldarel.Ralmeza.Analyzer
         {
             get
             {
-                return (PDUMsgTypeEnum)GSLonInterfaceExWrapper.PDUMsgType(m_pPacket);
+                return GSLonInterfaceExWrapper.PDUMsgType(m_pPacket);
             }
         }
 
