@@ -1361,16 +1361,16 @@ internal partial class NativeModule
 
 	internal unsafe static int GetSafeLength(char* psz, uint nMaxLength)
 	{
-		int num;
+		int length;
 		if (psz == null)
 		{
-			num = 0;
+			length = 0;
 		}
 		else
 		{
-			num = 1;
+			length = 1;
 		}
-		return num;
+		return length;
 	}
 
 	internal unsafe static int ValueBinGetLength(CValueBin* h)
@@ -1482,7 +1482,7 @@ internal partial class NativeModule
 	{
 		CLonDeviceDef* ptr = _Ptr;
 		void* place = _Ptr;
-		bool flag = false;
+		bool constructed = false;
 		try
 		{
 			// With a null destination nothing is built. The flag is still set, so the finally
@@ -1490,18 +1490,18 @@ internal partial class NativeModule
 			if (_Ptr != null)
 			{
 				LonDeviceDefCopy(_Ptr, _Val);
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
 			// Reached only when the copy throws. The placement delete is empty, so no memory is
 			// released here.
-			if (!flag)
+			if (!constructed)
 			{
 				delete(ptr, place);
 			}
@@ -1512,23 +1512,23 @@ internal partial class NativeModule
 	{
 		CLonDeviceDef* ptr = _Ptr;
 		void* place = _Ptr;
-		bool flag = false;
+		bool constructed = false;
 		try
 		{
 			// Same null-placement rule as ConstructElement.
 			if (_Ptr != null)
 			{
 				LonDeviceDefCopy(_Ptr, _Val);
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
 				delete(ptr, place);
 			}
@@ -1544,23 +1544,23 @@ internal partial class NativeModule
 	{
 		CLonDeviceDef* ptr = _Pdest;
 		void* place = _Pdest;
-		bool flag = false;
+		bool constructed = false;
 		try
 		{
 			// Same null-placement rule as ConstructElement.
 			if (_Pdest != null)
 			{
 				LonDeviceDefCopy(_Pdest, _Src);
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
 				delete(ptr, place);
 			}
@@ -2110,22 +2110,22 @@ internal partial class NativeModule
 	{
 		CGSLonPacket** ptr = _Pdest;
 		void* place = _Pdest;
-		bool flag = false;
+		bool constructed = false;
 		try
 		{
 			if (_Pdest != null)
 			{
 				*(int*)_Pdest = *(int*)_Src;
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
 				delete(ptr, place);
 			}
@@ -2141,22 +2141,22 @@ internal partial class NativeModule
 	{
 		CGSLonPacket** ptr = _Ptr;
 		void* place = _Ptr;
-		bool flag = false;
+		bool constructed = false;
 		try
 		{
 			if (_Ptr != null)
 			{
 				*(int*)_Ptr = *(int*)_Val;
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
 				delete(ptr, place);
 			}
@@ -2188,22 +2188,22 @@ internal partial class NativeModule
 	{
 		CGSLonPacket** ptr = _Ptr;
 		void* place = _Ptr;
-		bool flag = false;
+		bool constructed = false;
 		try
 		{
 			if (_Ptr != null)
 			{
 				*(int*)_Ptr = *(int*)_Val;
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
 				delete(ptr, place);
 			}
