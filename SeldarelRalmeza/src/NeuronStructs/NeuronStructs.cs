@@ -52,10 +52,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             else
                 strWhich = "Group";
 
-            byte flags2 = (byte)(flags & 0x40);
-
-            byte myIndex;
-            myIndex = (byte)(flags2 == 0x40 ? 1 : 0);
+            byte myIndex = (byte)((flags & 0x40) == 0x40 ? 1 : 0);
 
             byte myTimes = (byte)(flags & 0x3);
 
@@ -146,10 +143,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             else
                 strWhich = "Group";
 
-            byte flags2 = (byte)(flags & 0x40);
-
-            byte myIndex;
-            myIndex = (byte)(flags2 == 0x40 ? 1 : 0);
+            byte myIndex = (byte)((flags & 0x40) == 0x40 ? 1 : 0);
 
             byte myTimes = (byte)(flags & 0x3);
 
@@ -260,10 +254,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             else
                 strRamOrEeprom = "RAM";
 
-            byte flags2 = (byte)(flags & 0x40);
-
-            byte myIndex;
-            myIndex = (byte)(flags2 == 0x40 ? 1 : 0);
+            byte myIndex = (byte)((flags & 0x40) == 0x40 ? 1 : 0);
 
             byte myTimes = (byte)(flags & 0x3);
 
@@ -357,9 +348,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             else
                 strRamOrEeprom = "RAM";
 
-            byte index;
-            byte flags2 = (byte)(flags & 0x40);
-            index = (byte)(flags2 == 0x40 ? 1 : 0);
+            byte index = (byte)((flags & 0x40) == 0x40 ? 1 : 0);
 
             return String.Format("Group: {0}, DomainIndex: {1}, RamOrEeprom: {2}",
                 *((byte*)m_request + 2), index, strRamOrEeprom);
@@ -440,9 +429,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             else
                 strRamOrEeprom = "RAM";
 
-            byte index;
-            byte flags2 = (byte)(flags & 0x40);
-            index = (byte)(flags2 == 0x40 ? 1 : 0);
+            byte index = (byte)((flags & 0x40) == 0x40 ? 1 : 0);
 
             return String.Format("Subnet: {0}, DomainIndex: {1}, RamOrEeprom: {2}",
                 *((byte*)m_request + 2), index, strRamOrEeprom);
@@ -678,13 +665,12 @@ namespace Seldarel.Ralmeza.NeuronStructs
             // read from memory becomes 0x1234. Offset repeats this.
             ushort ushOffsetNet = (ushort)((ushOffset >> 8) | (ushOffset << 8));
 
-            int i32Offset = (int)ushOffsetNet;
             byte count = m_request->Count;
             // Which is cast without range checking, so values above 5 show as plain numbers.
             MemoryRefreshWhichEnum which = (MemoryRefreshWhichEnum)m_request->Which;
 
             return String.Format("Offset: 0x{0:x4}, Count: {1}, Which: {2}",
-                i32Offset, count, which);
+                ushOffsetNet, count, which);
         }
 
         public unsafe MemoryRefreshWhichEnum Which
@@ -698,7 +684,7 @@ namespace Seldarel.Ralmeza.NeuronStructs
             {
                 ushort ushOffset = m_request->Offset;
                 ushort ushOffsetNet = (ushort)((ushOffset >> 8) | (ushOffset << 8));
-                return (int)ushOffsetNet;
+                return ushOffsetNet;
             }
         }
 
