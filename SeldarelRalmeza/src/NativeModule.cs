@@ -669,27 +669,27 @@ internal partial class NativeModule
 	internal static unsafe byte GetDomainNode(CDomainBase* h)
 	{
 		// Byte 11 holds the node address, 10 the subnet and 12 the id length.
-		return *(byte*)((IntPtr)h + 11);
+		return *((byte*)h + 11);
 	}
 
 	internal unsafe static void SetDomainNode(CDomainBase* h, byte newValue)
 	{
-		*(sbyte*)((IntPtr)h + 11) = (sbyte)newValue;
+		*((byte*)h + 11) = newValue;
 	}
 
 	internal unsafe static byte GetDomainSubnet(CDomainBase* h)
 	{
-		return *(byte*)((IntPtr)h + 10);
+		return *((byte*)h + 10);
 	}
 
 	internal unsafe static void SetDomainSubnet(CDomainBase* h, byte newValue)
 	{
-		*(sbyte*)((IntPtr)h + 10) = (sbyte)newValue;
+		*((byte*)h + 10) = newValue;
 	}
 
 	internal unsafe static byte GetDomainIdLength(CDomainBase* h)
 	{
-		return *(byte*)((IntPtr)h + 12);
+		return *((byte*)h + 12);
 	}
 
 	internal unsafe static void DecodeMgmtMsgDestroy(CDecodeNwMgmtMsg* h)
@@ -702,13 +702,13 @@ internal partial class NativeModule
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsMgmtMsgValid(CDecodeNwMgmtMsg* h)
 	{
-		return *(sbyte*)((IntPtr)h + 21) != 0;
+		return *(sbyte*)((byte*)h + 21) != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsMgmtMsgExtended(CDecodeNwMgmtMsg* h)
 	{
-		return *(sbyte*)((IntPtr)h + 22) != 0;
+		return *(sbyte*)((byte*)h + 22) != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -727,7 +727,7 @@ internal partial class NativeModule
 	{
 		// Offset 20 holds the code, 21 the valid flag and 22 the extended flag. Codes without a
 		// case, for example 0, 31, 32 and anything above 62, leave all three bytes untouched.
-		byte code = *(byte*)((IntPtr)h + 20);
+		byte code = *((byte*)h + 20);
 		// Switching on code - 1 makes case n stand for code n + 1. Code 0 gives -1, which matches
 		// no case.
 		switch (code - 1)
@@ -749,18 +749,18 @@ internal partial class NativeModule
 		case 14:
 		// Codes 1..16 move up by 96. For example, code 1 becomes 97.
 		case 15:
-			*(sbyte*)((IntPtr)h + 20) = (sbyte)(code + 96);
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 0;
+			*(sbyte*)((byte*)h + 20) = (sbyte)(code + 96);
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 0;
 			break;
 		case 16:
 		case 17:
 		case 18:
 		// Codes 17..20 have no mapped code and become 0, but are still marked valid.
 		case 19:
-			*(sbyte*)((IntPtr)h + 20) = 0;
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 0;
+			*(sbyte*)((byte*)h + 20) = 0;
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 0;
 			break;
 		case 20:
 		case 21:
@@ -773,9 +773,9 @@ internal partial class NativeModule
 		case 28:
 		// Codes 21..30 also move up by 96. For example, code 21 becomes 117.
 		case 29:
-			*(sbyte*)((IntPtr)h + 20) = (sbyte)(code + 96);
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 0;
+			*(sbyte*)((byte*)h + 20) = (sbyte)(code + 96);
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 0;
 			break;
 		case 32:
 		case 33:
@@ -794,44 +794,44 @@ internal partial class NativeModule
 		case 46:
 		// Codes 33..48 move up by 64 and are marked extended. For example, 33 becomes 97.
 		case 47:
-			*(sbyte*)((IntPtr)h + 20) = (sbyte)(code + 64);
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 1;
+			*(sbyte*)((byte*)h + 20) = (sbyte)(code + 64);
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 1;
 			break;
 		case 48:
 			// Code 49 depends on the buffer length: at 16 bytes it becomes 81 (+32), otherwise 113
 			// (+64).
 			if (*(int*)h == 16)
 			{
-				*(sbyte*)((IntPtr)h + 20) = (sbyte)(code + 32);
+				*(sbyte*)((byte*)h + 20) = (sbyte)(code + 32);
 			}
 			else
 			{
-				*(sbyte*)((IntPtr)h + 20) = (sbyte)(code + 64);
+				*(sbyte*)((byte*)h + 20) = (sbyte)(code + 64);
 			}
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 1;
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 1;
 			break;
 		case 49:
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 1;
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 1;
 			break;
 		case 50:
 			// Code 51 with a 1-byte buffer becomes 83 (+32). Any other length gives 115 (+64).
 			if (*(int*)h == 1)
 			{
-				*(sbyte*)((IntPtr)h + 20) = (sbyte)(code + 32);
+				*(sbyte*)((byte*)h + 20) = (sbyte)(code + 32);
 			}
 			else
 			{
-				*(sbyte*)((IntPtr)h + 20) = (sbyte)(code + 64);
+				*(sbyte*)((byte*)h + 20) = (sbyte)(code + 64);
 			}
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 1;
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 1;
 			break;
 		case 51:
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 1;
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 1;
 			break;
 		case 52:
 		case 53:
@@ -844,16 +844,16 @@ internal partial class NativeModule
 		case 60:
 		// Codes 53..62 move up by 64 and are extended. For example, 53 becomes 117.
 		case 61:
-			*(sbyte*)((IntPtr)h + 20) = (sbyte)(code + 64);
-			*(sbyte*)((IntPtr)h + 21) = 1;
-			*(sbyte*)((IntPtr)h + 22) = 1;
+			*(sbyte*)((byte*)h + 20) = (sbyte)(code + 64);
+			*(sbyte*)((byte*)h + 21) = 1;
+			*(sbyte*)((byte*)h + 22) = 1;
 			break;
 		}
 	}
 
 	internal unsafe static byte GetMgmtMsgCode(CDecodeNwMgmtMsg* h)
 	{
-		return *(byte*)((IntPtr)h + 20);
+		return *((byte*)h + 20);
 	}
 
 	[SpecialName]
@@ -1006,7 +1006,7 @@ internal partial class NativeModule
 		// Rewriting is needed when the buffer is shared (ref count above 1 makes 1 - refs
 		// negative) or too small (alloc length below the request). OR-ing the two differences
 		// gives a negative result if either one is negative, so one test covers both.
-		if ((1 - *(int*)((IntPtr)data + 12) | *(int*)((IntPtr)data + 8) - nMinBufferLength) < 0)
+		if ((1 - *(int*)((byte*)data + 12) | *(int*)((byte*)data + 8) - nMinBufferLength) < 0)
 		{
 			SimpleStringPrepareWrite2(h, nMinBufferLength);
 		}
@@ -1074,7 +1074,7 @@ internal partial class NativeModule
 		CStringData* data = (CStringData*)(*(int*)h - 16);
 		// Same combined test as in SimpleStringGetBuffer: a shared buffer or one shorter than
 		// nLength forces a reallocation before the caller may write.
-		if ((1 - *(int*)((IntPtr)data + 12) | *(int*)((IntPtr)data + 8) - nLength) < 0)
+		if ((1 - *(int*)((byte*)data + 12) | *(int*)((byte*)data + 8) - nLength) < 0)
 		{
 			SimpleStringPrepareWrite2(h, nLength);
 		}
@@ -1109,7 +1109,7 @@ internal partial class NativeModule
 		// +8 the allocated length and at +12 the reference count.
 		CStringData* data = (CStringData*)(*(int*)h - 16);
 		int newLength;
-		int dataLength = *(int*)((IntPtr)data + 4);
+		int dataLength = *(int*)((byte*)data + 4);
 		// Never shrink below the current length, so the existing characters survive the
 		// reallocation.
 		if (dataLength > nLength)
@@ -1118,13 +1118,13 @@ internal partial class NativeModule
 		}
 		// A shared buffer must be copied rather than resized in place, or the other owners would
 		// see the change.
-		if (*(int*)((IntPtr)data + 12) > 1)
+		if (*(int*)((byte*)data + 12) > 1)
 		{
 			SimpleStringFork(h, nLength);
 		}
 		else
 		{
-			int allocLength = *(int*)((IntPtr)data + 8);
+			int allocLength = *(int*)((byte*)data + 8);
 			if (allocLength < nLength)
 			{
 				newLength = allocLength;
@@ -1159,7 +1159,7 @@ internal partial class NativeModule
 	{
 		// Ref count above 1 means more than one string shares this buffer. A negative count marks
 		// a locked buffer, see StringDataIsLocked.
-		return *(int*)((IntPtr)h + 12) > 1;
+		return *(int*)((byte*)h + 12) > 1;
 	}
 
 	internal unsafe static ATLSTRINGRESOURCEIMAGE* GetStringResourceImage(HINSTANCE__* hInstance, uint id, ushort wLanguage)
@@ -1290,14 +1290,14 @@ internal partial class NativeModule
 	internal unsafe static void StringDataAddRef(CStringData* h)
 	{
 		// Interlocked because strings sharing one buffer may be copied on different threads.
-		InterlockedIncrement((int*)((IntPtr)h + 12));
+		InterlockedIncrement((int*)((byte*)h + 12));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool StringDataIsLocked(CStringData* h)
 	{
 		// A locked buffer is marked by a negative reference count, so it is never shared.
-		return *(int*)((IntPtr)h + 12) < 0;
+		return *(int*)((byte*)h + 12) < 0;
 	}
 
 	internal unsafe static void* StringDataGetData(CStringData* h)
@@ -1731,18 +1731,18 @@ internal partial class NativeModule
 	{
 		// Domain entries are 23 bytes each, starting at +20. For example, index 1 lands at +43.
 		// The index is not range-checked.
-		DomainAssign((CDomainBase*)((IntPtr)h + index * 23 + 20), dom);
+		DomainAssign((CDomainBase*)((byte*)h + index * 23 + 20), dom);
 	}
 
 	internal unsafe static DomainId* PacketGetDomainId(CGSLonPacket* h)
 	{
-		return (DomainId*)((IntPtr)h + 36);
+		return (DomainId*)((byte*)h + 36);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool AnalyzerIsOpen(CGSAnalyzerBase* h)
 	{
-		return *(sbyte*)((IntPtr)h + 4) != 0;
+		return *(sbyte*)((byte*)h + 4) != 0;
 	}
 
 	internal unsafe static CString* CStringAssign(CString* h, CString* strSrc)
@@ -1754,19 +1754,19 @@ internal partial class NativeModule
 	internal unsafe static LDVCode LdvReadMessage(LdvDriverWrapper* h, void* msg_p, uint length)
 	{
 		// The driver object is embedded at +784 in this wrapper.
-		return LdvRead((CWldv32DllEx*)((IntPtr)h + 784), (byte*)msg_p, length);
+		return LdvRead((CWldv32DllEx*)((byte*)h + 784), (byte*)msg_p, length);
 	}
 
 	internal unsafe static LDVCode LdvWriteMessage(LdvDriverWrapper* h, void* msg_p, uint length)
 	{
 		// Same +784 driver offset as LdvReadMessage. Only the buffer is passed to LdvWrite.
-		return LdvWrite((CWldv32DllEx*)((IntPtr)h + 784), (byte*)msg_p);
+		return LdvWrite((CWldv32DllEx*)((byte*)h + 784), (byte*)msg_p);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool ImportHexDumpIsValid(CImportHexDump* h)
 	{
-		return *(sbyte*)((IntPtr)h + 44) != 0;
+		return *(sbyte*)((byte*)h + 44) != 0;
 	}
 
 	internal unsafe static CGSLonPacket* ImportHexDumpParseLine(CImportHexDump* h, char* strLine)
@@ -1799,17 +1799,17 @@ internal partial class NativeModule
 
 	internal unsafe static void ImportHexDumpExMarkDone(CImportHexDumpEx* h)
 	{
-		*(sbyte*)((IntPtr)h + 60) = 1;
+		*(sbyte*)((byte*)h + 60) = 1;
 	}
 
 	internal unsafe static void ImportHexDumpExCopyData(CImportHexDumpEx* h, CImportHexDump* ihd)
 	{
-		ValueBinAssign((CValueBin*)((IntPtr)h + 36), (CValueBin*)((byte*)ihd + 24));
+		ValueBinAssign((CValueBin*)((byte*)h + 36), (CValueBin*)((byte*)ihd + 24));
 	}
 
 	internal unsafe static int ImportHexDumpExGetCount(CImportHexDumpEx* h)
 	{
-		return *(int*)((IntPtr)h + 4);
+		return *(int*)((byte*)h + 4);
 	}
 
 	internal unsafe static CString* CStringAssignAlt(CString* h, char* pszSrc)
@@ -2341,7 +2341,7 @@ internal partial class NativeModule
 	internal unsafe static sbyte* TreeNodeIsNil(AddressTreeNod._Node* _Pnode)
 	{
 		// +18 is the color and +19 the nil flag, right after the links and the 2-byte value.
-		return (sbyte*)((IntPtr)_Pnode + 19);
+		return (sbyte*)((byte*)_Pnode + 19);
 	}
 
 	internal unsafe static AddressTreeNod._Node** TreeLeft(AddressTreeNod._Node* _Pnode)
@@ -2378,7 +2378,7 @@ internal partial class NativeModule
 
 	internal unsafe static sbyte* TreeNodeColor(AddressTreeNod._Node* _Pnode)
 	{
-		return (sbyte*)((IntPtr)_Pnode + 18);
+		return (sbyte*)((byte*)_Pnode + 18);
 	}
 
 	internal unsafe static AddressTreeNod* TreeValConstruct(AddressTreeNod* h, AddressLess* _Parg, AddressAllocator* _Al)
@@ -2396,7 +2396,7 @@ internal partial class NativeModule
 	{
 		AddressTreeNod._Node* node = _Rootnode;
 		// Byte 19 marks the sentinel nil node, which ends every branch and is never freed here.
-		if (*(sbyte*)((IntPtr)_Rootnode + 19) == 0)
+		if (*(sbyte*)((byte*)_Rootnode + 19) == 0)
 		{
 			do
 			{
@@ -2409,7 +2409,7 @@ internal partial class NativeModule
 				delete(_Rootnode);
 				_Rootnode = node;
 			}
-			while (*(sbyte*)((IntPtr)node + 19) == 0);
+			while (*(sbyte*)((byte*)node + 19) == 0);
 		}
 	}
 
@@ -2533,18 +2533,18 @@ internal partial class NativeModule
 	{
 		// The selector is 14 bits: the low 6 bits of byte 2 are high and byte 3 is low. For
 		// example, 0xC1 and 0x23 give 0x0123.
-		return (ushort)(((int)(*(byte*)((IntPtr)h + 2)) << 8 & 0x3F00) | *(byte*)((IntPtr)h + 3));
+		return (ushort)((*((byte*)h + 2) << 8 & 0x3F00) | *((byte*)h + 3));
 	}
 
 	internal unsafe static short NvGetLength(CNvBase* h)
 	{
 		// Length is the low 5 bits of byte 5, so at most 31.
-		return (short)(*(byte*)((IntPtr)h + 5) & 0x1F);
+		return (short)(*((byte*)h + 5) & 0x1F);
 	}
 
 	internal unsafe static byte NvGetAttributes(CNvBase* h)
 	{
-		return *(byte*)((IntPtr)h + 8);
+		return *((byte*)h + 8);
 	}
 
 	internal unsafe static void* ScalarDelete(CNeuronBase* h, uint s)
@@ -2565,7 +2565,7 @@ internal partial class NativeModule
 
 	internal unsafe static short NvIndexGetLength(CNvIndex* h)
 	{
-		return *(short*)((IntPtr)h + 2);
+		return *(short*)((byte*)h + 2);
 	}
 
 	internal unsafe static void Serialize(status_struct* pObj, CValueBin* buf)
@@ -2662,7 +2662,7 @@ internal partial class NativeModule
 		{
 			// After 255, the next two bytes hold a big-endian index. Bytes FF 01 02 read 0x0201
 			// here, the swap yields 0x0102 = 258, and the length is 3.
-			ushort value = (ushort)(((int)(*(byte*)((IntPtr)ptr + 1)) << 8) | *ptr);
+			ushort value = (ushort)((*(ptr + 1) << 8) | *ptr);
 			*(short*)h = (short)((value << 8 & 0xFF00) | (value >> 8));
 			*(short*)((byte*)h + 2) = 3;
 		}
@@ -3027,7 +3027,7 @@ internal partial class NativeModule
 	{
 		// The GUID fields are read in their in-memory layout: a 4-byte field, two 2-byte fields,
 		// then 8 single bytes.
-		return new Guid((uint)(*(int*)guid), *(ushort*)((IntPtr)guid + 4), *(ushort*)((IntPtr)guid + 6), *(byte*)((IntPtr)guid + 8), *(byte*)((IntPtr)guid + 9), *(byte*)((IntPtr)guid + 10), *(byte*)((IntPtr)guid + 11), *(byte*)((IntPtr)guid + 12), *(byte*)((IntPtr)guid + 13), *(byte*)((IntPtr)guid + 14), *(byte*)((IntPtr)guid + 15));
+		return new Guid((uint)(*(int*)guid), *(ushort*)((byte*)guid + 4), *(ushort*)((byte*)guid + 6), *((byte*)guid + 8), *((byte*)guid + 9), *((byte*)guid + 10), *((byte*)guid + 11), *((byte*)guid + 12), *((byte*)guid + 13), *((byte*)guid + 14), *((byte*)guid + 15));
 	}
 
 	[SecuritySafeCritical]
